@@ -234,7 +234,7 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour{
 		((s_NpcParams)someHorse.GetComponent("s_NpcParams")).someFreezeWalkSpeed = ((s_NpcParams)someHorse.GetComponent("s_NpcParams")).walkSpeed - ((s_NpcParams)someHorse.GetComponent("s_NpcParams")).walkSpeed * Global._icetower_percentslowage / 100f;
 		((s_CreaturePumpkinAnimationController)someHorse.GetComponent("s_CreaturePumpkinAnimationController")).setWalkAnimation();
 		Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_BeginBeAutomaticBoy", someHorse);
-		if ( !((IDictionary)Global._mobs[currentRow.ToString()]).ContainsKey((someHorse).name) )
+		if ( !((IDictionary)Global._mobs[currentRow.ToString()]).Contains((someHorse).name) )
 		{
 			((IDictionary)Global._mobs[currentRow.ToString()]).Add((someHorse).name, new Hashtable());
 		}

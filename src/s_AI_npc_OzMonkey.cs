@@ -200,7 +200,7 @@ public class s_AI_npc_OzMonkey : MonoBehaviour{
 
 		if(!gameObject.GetComponent<s_NpcParams>().isScared) someIsScared = 1; else someIsScared = 0;
 
-		Vector3 targetPlace = Global.getVector3OfTileByRowCol(someRow, someCell + someIsScared);
+		Vector3 targetPlace = Global.getVector3OfTileByRowCol(someRow, someCell + someIsScared, false, false);
 		float nextDistance = Vector3.Distance(targetPlace, gameObject.transform.position);
 
 		gameObject.transform.LookAt(new Vector3(targetPlace.x, gameObject.transform.position.y, targetPlace.z));
@@ -221,7 +221,7 @@ public class s_AI_npc_OzMonkey : MonoBehaviour{
 			
 		iTween.Stop(gameObject);
 			
-		Vector3 targetPlace = Global.getVector3OfTileByRowCol(gameObject.GetComponent<s_NpcParams>().row, gameObject.GetComponent<s_NpcParams>().cellForward);
+		Vector3 targetPlace = Global.getVector3OfTileByRowCol(gameObject.GetComponent<s_NpcParams>().row, gameObject.GetComponent<s_NpcParams>().cellForward, false, false);
 		targetPlace.y = targetPlace.y + 60;
 			
 		float nextDistance = Vector3.Distance(targetPlace, gameObject.transform.position);
@@ -241,7 +241,7 @@ public class s_AI_npc_OzMonkey : MonoBehaviour{
 	}
 
 	private void calculateCurrentCells() {
-		int prevabsCell = Global.getCellByVector3(new Vector3(gameObject.transform.position.x - gameObject.GetComponent<s_NpcParams>().xcenteroffset * (!(gameObject.GetComponent<s_NpcParams>().isForwardGoing) ? -1 : 1), gameObject.transform.position.y, gameObject.transform.position.z));
+		int prevabsCell = Global.getCellByVector3(new Vector3(gameObject.transform.position.x - gameObject.GetComponent<s_NpcParams>().xcenteroffset * (!(gameObject.GetComponent<s_NpcParams>().isForwardGoing) ? -1 : 1), gameObject.transform.position.y, gameObject.transform.position.z), false);
 		
 		if(prevabsCell != gameObject.GetComponent<s_NpcParams>().cellForward){
 			

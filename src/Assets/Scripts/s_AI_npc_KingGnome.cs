@@ -464,8 +464,8 @@ current_cell >= -1
                                                                            { "isHuge", false },
                                                                            { "wpause", "20" }
                                                                        };
-        ((((Hashtable)Global._mobs[currentRow.ToString()])[gameObject.name] as Hashtable)["go"] =
-            gameObject);
+        (((Hashtable)Global._mobs[currentRow.ToString()])[gameObject.name] as Hashtable)["go"] =
+            gameObject;
 
         gameObject.transform.position = Global.getVector3OfTileByRowCol(GetComponent<s_NpcParams>().row, -5, false, false);
 
@@ -711,8 +711,8 @@ current_cell >= -1
                                                                                { "isHuge", false },
                                                                                { "wpause", "20" }
                                                                            };
-        ((((Hashtable)Global._mobs[currentRow.ToString()])[tempPrefab.name] as Hashtable)["go"] =
-            tempPrefab);
+        (((Hashtable)Global._mobs[currentRow.ToString()])[tempPrefab.name] as Hashtable)["go"] =
+            tempPrefab;
 
 
         Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[] { "newbattlenpcs", tempPrefab }));
