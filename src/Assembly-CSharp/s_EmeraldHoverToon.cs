@@ -13,6 +13,25 @@ public class s_EmeraldHoverToon : MonoBehaviour
 	{
 	}
 
+	public virtual void mouseEnterOnIt()
+	{
+		if (!isEnteredJustNow && renderer != null)
+		{
+			isEnteredJustNow = true;
+			someShader = renderer.material.shader;
+			renderer.material.shader = Shader.Find("Toon/Lighted Outline");
+		}
+	}
+
+	public virtual void mouseExitOnIt()
+	{
+		if (isEnteredJustNow && renderer != null)
+		{
+			isEnteredJustNow = false;
+			renderer.material.shader = someShader;
+		}
+	}
+
 	public virtual void Main()
 	{
 	}

@@ -19,6 +19,12 @@ public class s_RotateTexture : MonoBehaviour
 	{
 	}
 
+	public virtual void Start()
+	{
+		curMaterial = renderer.material;
+		animArrLength = texAnimArray.Length;
+	}
+
 	public virtual void Update()
 	{
 		if (Time.time - lasTime > 0.09f)

@@ -20,6 +20,26 @@ public class s_SkinnedMeshRendererHoverToon : MonoBehaviour
 	{
 	}
 
+	public virtual void mouseEnterOnIt()
+	{
+		if (!isEnteredJustNow && renderer != null)
+		{
+			isEnteredJustNow = true;
+			someShader = renderer.material.shader;
+			renderer.material.shader = Shader.Find("Toon/Lighted Outline");
+			renderer.material.SetColor("_OutlineColor", selecterColor);
+		}
+	}
+
+	public virtual void mouseExitOnIt()
+	{
+		if (isEnteredJustNow && renderer != null)
+		{
+			isEnteredJustNow = false;
+			renderer.material.shader = someShader;
+		}
+	}
+
 	public virtual void Main()
 	{
 	}

@@ -23,21 +23,10 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 		/// <summary>Asset bundles by file name, yielded by a WWW on a file:// URL ending in that name.</summary>
 		public static readonly Dictionary<string, AssetBundle> Bundles = new Dictionary<string, AssetBundle>();
-		/// <summary>Count of exceptions and errors logged so far.</summary>
-		public static int ErrorCount;
 		public static bool QuitRequested;
-		public static string LoadedLevel = "";
 
 		public static GameObject NewAsset(string name) { return new GameObject(name, true); }
 		public static IEnumerable<GameObject> SceneObjects { get { return objects.Where(g => !g.destroyed && g.active); } }
-
-		public static void Reset()
-		{
-			foreach (GameObject go in objects.ToArray()) go.destroyed = true;
-			objects.Clear(); coroutines.Clear(); destroyQueue.Clear(); pendingLevels.Clear(); Bundles.Clear();
-			ErrorCount = 0; QuitRequested = false; LoadedLevel = "";
-			Time.Reset(); Input.Reset(); GUI.Reset();
-		}
 
 		public static void LoadLevelNow(string name, bool additive)
 		{
@@ -46,7 +35,6 @@ namespace UnityEngine
 			{
 				foreach (GameObject go in objects.ToArray())
 					if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
-				LoadedLevel = name;
 			}
 			Scenes[name]();
 		}
@@ -130,7 +118,6 @@ namespace UnityEngine
 
 		public static void LogException(Exception ex)
 		{
-			ErrorCount++;
 			Console.Error.WriteLine(ex.GetType().FullName + ": " + ex.Message + "\n" + ex.StackTrace);
 		}
 
@@ -152,6 +139,20 @@ namespace UnityEngine
 				if (t.gameObject.active)
 					foreach (MonoBehaviour b in t.gameObject.components.OfType<MonoBehaviour>().ToArray())
 						Awake(b);
+		}
+
+		/// <summary>As Unity's serialization does, gives a script's public strings, arrays and GUIStyles a
+		/// value when they have none, and names each GUIStyle after its field.</summary>
+		internal static void InitSerialized(Component c)
+		{
+			if (!(c is MonoBehaviour)) return;
+			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				object v = f.GetValue(c);
+				if (f.FieldType == typeof(GUIStyle)) { if (v == null) f.SetValue(c, v = new GUIStyle()); if (((GUIStyle)v).name == "") ((GUIStyle)v).name = f.Name; }
+				else if (v == null && f.FieldType == typeof(string)) f.SetValue(c, "");
+				else if (v == null && f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+			}
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)

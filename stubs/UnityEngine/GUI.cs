@@ -83,8 +83,6 @@ namespace UnityEngine
 		static bool mouseUp, mouseDown, mouseHeld;
 		static Vector2 mouse;
 
-		internal static void Reset() { Drawn = new List<GUIControl>(); Typed = ""; focused = null; focusedIndex = -1; }
-
 		internal static void BeginFrame()
 		{
 			drawing = new List<GUIControl>();

@@ -111,6 +111,7 @@ namespace UnityEngine
 				if (GetComponent(r.type) == null) AddComponentInternal(r.type);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = this;
+			Engine.InitSerialized(c);
 			components.Add(c);
 			return c;
 		}

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float deltaTime;
 		public static float timeScale = 1f;
 		public static int frameCount;
-		internal static void Reset() { time = 0f; deltaTime = 0f; timeScale = 1f; frameCount = 0; }
 		internal static void BeginFrame()
 		{
 			int fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
@@ -40,7 +39,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogError(object message) { Engine.ErrorCount++; Console.Error.WriteLine(message); }
+		public static void LogError(object message) { Console.Error.WriteLine(message); }
 	}
 
 	public static class SystemInfo
@@ -113,7 +112,6 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
 		public static void Scroll(float amount) { scroll += amount; }
 
-		internal static void Reset() { held.Clear(); heldBefore.Clear(); keysNow.Clear(); Array.Clear(buttons); Array.Clear(buttonsBefore); Array.Clear(buttonsNow); mousePosition = Vector3.zero; }
 		internal static void BeginFrame()
 		{
 			Array.Copy(buttonsNow, buttonsBefore, 3);
