@@ -229,7 +229,11 @@ namespace UnityEngine
 			GameObject root = CopyTree(src, null, map);
 			root.name = src.name + "(Clone)";
 			foreach (var pair in map)
-				if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
+				if (pair.Key is Component from && !(from is Transform))
+				{
+					CopyFields(from, (Component)pair.Value, map);
+					if (from is Animation a) ((Animation)pair.Value).CopyStates(a);
+				}
 			if (position.HasValue) root.transform.position = position.Value;
 			if (rotation.HasValue) root.transform.rotation = rotation.Value;
 			if (root.active) AwakeAll(root);

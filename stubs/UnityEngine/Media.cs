@@ -55,6 +55,10 @@ namespace UnityEngine
 			if (this[name] == null) states.Add(new AnimationState { name = name, clip = clip, wrapMode = clip.wrapMode });
 		}
 		public AnimationClip GetClip(string name) { return this[name]?.clip; }
+		internal void CopyStates(Animation from)
+		{
+			foreach (AnimationState s in from.states) states.Add(new AnimationState { name = s.name, clip = s.clip, wrapMode = s.wrapMode, speed = s.speed, layer = s.layer });
+		}
 
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
@@ -167,8 +171,10 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material = new Material((Shader)null);
-		public Material sharedMaterial { get { return material; } set { material = value; } }
+		public Material sharedMaterial = new Material((Shader)null);
+		Material own;
+		/// <summary>As in Unity, the first use gives this renderer its own copy of the shared material.</summary>
+		public Material material { get { return own ?? (own = new Material(sharedMaterial)); } set { own = value; } }
 		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
 	}
 	public class MeshRenderer : Renderer { }
