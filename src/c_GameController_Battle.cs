@@ -129,6 +129,7 @@ public class c_GameController_Battle : MonoBehaviour
         Global._isBattleGoingRightNow = false;
         StopAllCoroutines();
         _unpauseAllMobsAndTowersAndTraps();
+        Global._drummersLive.Clear();
         Global._battleEmeralds.Clear();
         Global._battleEmeralds = new Hashtable();
         Global._towers.Clear();
@@ -1080,7 +1081,7 @@ public class c_GameController_Battle : MonoBehaviour
             }
             GameObject emGO = (GameObject)bottle;
             UnityRuntimeServices.Update(bottlesEnumerator, oneEmerald);
-            if (emGO != null && ((s_EmeraldParams)GameObject.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldParams))).row == row)
+            if (emGO != null && ((s_EmeraldParams)emGO.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == row)
             {
                 UnityEngine.Object.Destroy(emGO);
             }

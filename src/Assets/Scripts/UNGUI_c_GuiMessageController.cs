@@ -393,7 +393,8 @@ public class c_GuiMessageController : MonoBehaviour {
 		_tutorial_isSelect = RuntimeServices.UnboxBoolean(hs["isSelect"]);
 		_tutorial_selectPos = (Vector2)hs["selectPos"];
 		_tutorial_text = (string)hs["text"];
-		_tutorial_callBack = (ICallable)hs["callBack"];
+		object callBack = hs["callBack"];
+		_tutorial_callBack = callBack as ICallable ?? new TutorialCallback(() => ((System.Delegate)callBack).DynamicInvoke());
 
 		if(hs.ContainsKey("manualArrow")){
 			_tutorial_isManualArrow = true;
@@ -1141,6 +1142,7 @@ public class c_GuiMessageController : MonoBehaviour {
 						
 					} else {
 						Global._selectedProfileNum = Global._selectedProfileNumLoaded;
+						Global.globalBus.SendMessage("c_StartController_command_SaveProfiles");
 					}
 				}
 				Global.GUILabelStroke(new Rect(60, 188, 146, 73), "Да", 

@@ -53,6 +53,7 @@ public class s_AI_tower_StarTower : MonoBehaviour
 
 	private void fillTargetCells()
 	{
+		_targetCells.Clear();
 		for (int offset = 1; offset <= 9; offset++)
 		{
 			int row = ((s_CardParams)GetComponent(typeof(s_CardParams))).row;

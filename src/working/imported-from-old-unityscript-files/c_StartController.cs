@@ -362,6 +362,7 @@ public class c_StartController : MonoBehaviour
 
 	public virtual void _read_ProfilesDatas_next_HLP()
 	{
+		Global._isTutorial_hasUsedSpell = Global._isTutorial_hasUsedTrap = Global._isTutorial_hasUsedWall = Global._isTutorial_hasUsedBreak = Global._isTutorial_hasUsedFlagHugeWave = Global._isTutorial_hasDroppedEmerald = Global._isTutorial_hasExplodedEmerald = false;
 		if (Persist._isExistsFile(Persist.pathForDocumentsFilePersist("hlp.dat")))
 		{
 			try
