@@ -68,6 +68,7 @@ public static class Assets
 		Prefab(res, "sound_2d").AddComponent<AudioSource>().playOnAwake = false;
 		foreach (string s in new[] { "click", "check", "build", "bigwave", "takeItem" }) Clip(res, "sound_ui_" + s, 1f);
 		for (int i = 1; i <= 3; i++) Clip(res, "sound_music_battle" + i, 120f);
+		Clip(res, "sound_music_menu", 120f);
 		Clip(res, "sound_music_win", 8f);
 		Clip(res, "sound_music_loose", 8f);
 		foreach (string spell in Spells)

@@ -80,13 +80,14 @@ namespace UnityEngine
 		static bool clickTaken;
 		static string nextName, focused, owner;
 		static int focusedIndex = -1, controlIndex;
+		static readonly HashSet<string> named = new HashSet<string>();
 		static bool mouseUp, mouseDown, mouseHeld;
 		static Vector2 mouse;
 
 		internal static void BeginFrame()
 		{
 			drawing = new List<GUIControl>();
-			groups.Clear(); offset = Vector2.zero; clip = new Rect(0f, 0f, Screen.width, Screen.height); clickTaken = false; controlIndex = 0;
+			groups.Clear(); offset = Vector2.zero; clip = new Rect(0f, 0f, Screen.width, Screen.height); clickTaken = false; controlIndex = 0; named.Clear();
 			mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 			mouseUp = Input.GetMouseButtonUp(0); mouseDown = Input.GetMouseButtonDown(0); mouseHeld = Input.GetMouseButton(0);
 			Event.current = new Event { mousePosition = mouse, type = mouseDown ? EventType.MouseDown : mouseUp ? EventType.MouseUp : EventType.Repaint };
@@ -146,6 +147,7 @@ namespace UnityEngine
 		{
 			string name = nextName; nextName = null;
 			GUIControl c = Record("TextField", position, text, style, null);
+			if (name != null) named.Add(name);
 			if (mouseDown && enabled && !clickTaken && Under(c)) { focused = name; focusedIndex = controlIndex; clickTaken = true; }
 			bool hasFocus = name != null ? focused == name : focusedIndex == controlIndex;
 			if (hasFocus && enabled && Typed.Length > 0)
@@ -158,7 +160,8 @@ namespace UnityEngine
 		}
 		public static void SetNextControlName(string name) { nextName = name; }
 		public static void FocusControl(string name) { focused = name; focusedIndex = -1; }
-		public static string GetNameOfFocusedControl() { return focused ?? ""; }
+		/// <summary>As in Unity, the name of the focused control only while a control of that name is drawn.</summary>
+		public static string GetNameOfFocusedControl() { return focused != null && named.Contains(focused) ? focused : ""; }
 
 		public static void BeginGroup(Rect position) { BeginGroup(position, (GUIStyle)null); }
 		public static void BeginGroup(Rect position, GUIStyle style)

@@ -1340,7 +1340,7 @@ public class Global
 
 	public static bool notInterface(Vector3 mv)
 	{
-		return true;
+		return new Rect(0, Screen.height - 124, _mobile_width_battledeck, 124).Contains(mv) || new Rect(Screen.width / 2 - 80, 5, 130, 55).Contains(mv) || new Rect(Screen.width - 151, 5, 146, 151).Contains(mv) ? false : true;
 	}
 
 	public static bool isPointInRect(Rect place, Vector2 mv)
