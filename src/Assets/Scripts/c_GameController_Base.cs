@@ -6,16 +6,6 @@ using UnityEngine;
 [Serializable]
 public class c_GameController_Base : MonoBehaviour
 {
-	public virtual void Update()
-	{
-		// The window lost focus in the middle of a battle: stop the game and say so.
-		if (!Global._isGameFocused && Global._isBattleGoingRightNow && !Global._isGamePaused)
-		{
-			this.c_GameController_Base_command_setGamePauseInBattleMode();
-			Global.globalBus.SendMessage("c_GuiMessageController_command_SetInterface", "PauseMessage");
-		}
-	}
-
 	public virtual void c_GameController_Base_command_setGamePauseInBattleMode()
 	{
 		if (!Global._isBattleGoingRightNow || Global._isGamePaused)

@@ -495,7 +495,6 @@ public class c_GuiCommonController : MonoBehaviour {
 					this._unselectBattleCard();
 				} else {
 					this._selectBattleCard(oneCard);
-					this._showFirstUseHint(oneCard["type"].ToString(), oneCard["cardtype"].ToString());
 				}
 			}
 			GUI.enabled = _enabled;
@@ -514,7 +513,6 @@ public class c_GuiCommonController : MonoBehaviour {
 			} else {
 				this._unselectBattleCard();
 				Global.globalBus.SendMessage("c_UpdateController_command_SetBrakeSelection");
-				this._showFirstUseHint("systembreak", "system");
 			}
 		}
 		GUI.enabled = _brakeEnabled;
@@ -598,49 +596,6 @@ public class c_GuiCommonController : MonoBehaviour {
 			Vector3.zero, Quaternion.identity);
 		Global._isCurrentSelectedCard = true;
 		Global._currentSelectedCardTime = Time.time;
-	}
-
-	// подсказка при первом использовании магии, ловушки, стены и сноса (hlp.dat)
-	private void _showFirstUseHint(string type, string cardtype){
-		string _text = string.Empty;
-		string _libtype = Global._fullCardsMapForLibrary.ContainsKey(type) ?
-			((Hashtable)Global._fullCardsMapForLibrary[type])["libtype"].ToString() : string.Empty;
-		if(cardtype == "spell"){
-			if(!Global._isTutorial_hasUsedSpell){
-				Global._isTutorial_hasUsedSpell = true;
-				_text = "Заклинания стоят маны. Одни действуют сразу, другие - там, куда вы нажмете на поле.";
-			}
-		} else if(type == "simplewall" || type == "superwall"){
-			if(!Global._isTutorial_hasUsedWall){
-				Global._isTutorial_hasUsedWall = true;
-				_text = "Стена задерживает врагов на дорожке, пока башни их атакуют.";
-			}
-		} else if(_libtype == "traps"){
-			if(!Global._isTutorial_hasUsedTrap){
-				Global._isTutorial_hasUsedTrap = true;
-				_text = "Ловушка ставится на дорожку и срабатывает, когда враг наступает на нее.";
-			}
-		} else if(type == "systembreak"){
-			if(!Global._isTutorial_hasUsedBreak){
-				Global._isTutorial_hasUsedBreak = true;
-				_text = "Нажмите на постройку, чтобы снести ее.";
-			}
-		}
-		if(_text == string.Empty) return;
-
-		Global.globalBus.SendMessage("c_GuiMessageController_command_ShowTutorial",
-			new Hashtable(new Hash(){
-				{"isSelect", false},
-				{"noPause", true},
-				{"autoNextByTimer", true}, {"autoNextByTimerCount", 5f},
-				{"selectPos", new Vector2(0, 0)},
-				{"tutorialPos", "top"},
-				{"text", _text},
-				{"callBack", new System.Action(delegate(){
-					Global.globalBus.SendMessage("c_StartController_command_SaveTutorialProgress");
-				})}
-			})
-		);
 	}
 
 	// капли маны над фонтанами: клик по капле добавляет ману (с проверкой подписи "bmana")
