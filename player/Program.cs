@@ -120,7 +120,9 @@ public static class Program
 		foreach (GameObject go in Engine.SceneObjects.Where(g => g.name.StartsWith(prefix)))
 		{
 			Vector3 p = go.transform.position;
-			sb.AppendFormat(CultureInfo.InvariantCulture, "{0} ({1:0.##}, {2:0.##}, {3:0.##})\n", go.name, p.x, p.y, p.z);
+			AudioSource a = go.GetComponent<AudioSource>();
+			string sound = a == null || a.clip == null ? "" : string.Format(CultureInfo.InvariantCulture, " sound {0} volume {1:0.##}{2}{3}", a.clip.name, a.volume, a.isPlaying ? " playing" : "", a.mute ? " muted" : "");
+			sb.AppendFormat(CultureInfo.InvariantCulture, "{0} ({1:0.##}, {2:0.##}, {3:0.##}){4}\n", go.name, p.x, p.y, p.z, sound);
 		}
 		return sb.ToString();
 	}
