@@ -8,36 +8,15 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor = new Color(0f, 0f, 0f, 1f);
 	}
 
 	public class GUIStyle
 	{
 		public string name = "";
 		public GUIStyleState normal = new GUIStyleState();
-		public GUIStyleState hover = new GUIStyleState();
-		public GUIStyleState active = new GUIStyleState();
 		public float fixedWidth;
 		public float fixedHeight;
 		public bool stretchWidth = true;
-		public bool stretchHeight;
-		public int fontSize;
-		public bool wordWrap;
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other)
-		{
-			name = other.name; normal = other.normal; hover = other.hover; active = other.active; fixedWidth = other.fixedWidth;
-			fixedHeight = other.fixedHeight; stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight; fontSize = other.fontSize; wordWrap = other.wordWrap;
-		}
-		public static GUIStyle none { get { return new GUIStyle(); } }
-	}
-
-	public class GUIContent
-	{
-		public string text = "";
-		public Texture image;
-		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
 	}
 
 	public sealed class GUITexture : Behaviour
@@ -65,8 +44,6 @@ namespace UnityEngine
 		public static int depth;
 		public static bool enabled = true;
 		public static Color color = new Color(1f, 1f, 1f, 1f);
-		public static Color backgroundColor = new Color(1f, 1f, 1f, 1f);
-		public static Color contentColor = new Color(1f, 1f, 1f, 1f);
 
 		/// <summary>The controls drawn in the last frame, top first.</summary>
 		public static List<GUIControl> Drawn = new List<GUIControl>();
@@ -113,7 +90,6 @@ namespace UnityEngine
 		public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text, style, null); }
 		public static void Label(Rect position, Texture image) { Record("Label", position, "", null, image); }
 		public static void Label(Rect position, Texture image, GUIStyle style) { Record("Label", position, "", style, image); }
-		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, content.text, style, content.image); }
 		public static void Box(Rect position, string text) { Record("Box", position, text, null, null); }
 		public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text, style, null); }
 		public static void Box(Rect position, Texture image) { Record("Box", position, "", null, image); }

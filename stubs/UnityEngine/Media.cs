@@ -38,14 +38,12 @@ namespace UnityEngine
 		public bool enabled;
 		public WrapMode wrapMode;
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	public sealed class Animation : Behaviour, IEnumerable
 	{
 		readonly List<AnimationState> states = new List<AnimationState>();
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 		public AnimationClip clip;
 
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
@@ -107,7 +105,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool mute;
 		public bool loop;
 		public bool playOnAwake = true;

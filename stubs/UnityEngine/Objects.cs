@@ -77,8 +77,6 @@ namespace UnityEngine
 			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.active); }
 			set { activeSelf = value; if (value) Engine.AwakeAll(this); }
 		}
-		public void SetActive(bool value) { active = value; }
-		public void SetActiveRecursively(bool value) { foreach (Transform t in transform.SelfAndDescendants()) t.gameObject.activeSelf = value; if (value) Engine.AwakeAll(this); }
 
 		public bool CompareTag(string t) { return tag == t; }
 		internal bool ActiveSelf { get { return activeSelf; } }
@@ -150,7 +148,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindWithTag(string tag) { return Engine.objects.FirstOrDefault(g => !g.destroyed && g.active && g.tag == tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => !g.destroyed && g.active && g.tag == tag).ToArray(); }
 	}
 
 	public class Component : Object
