@@ -10,7 +10,6 @@ namespace Boo.Lang
     public class Hash : Hashtable
     {
         public Hash() { }
-        public Hash(IDictionary other) : base(other) { }
     }
 
     // Anything the dynamic runtime can invoke with a list of arguments.

@@ -100,8 +100,6 @@ namespace Boo.Lang.Runtime
 
         // ---- addition ----------------------------------------------------------------
         public static string op_Addition(string lhs, string rhs) => string.Concat(lhs, rhs);
-        public static string op_Addition(string lhs, object rhs) => string.Concat(lhs, rhs);
-        public static string op_Addition(object lhs, string rhs) => string.Concat(lhs, rhs);
 
         public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
         {

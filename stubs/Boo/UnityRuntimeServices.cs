@@ -3,7 +3,6 @@
 // global parseInt function.
 using System;
 using System.Collections;
-using System.Globalization;
 
 namespace UnityScript.Lang
 {
@@ -41,23 +40,7 @@ namespace UnityScript.Lang
 
     public static class UnityBuiltins
     {
-        // JavaScript-style parseInt: numbers are truncated, strings yield their leading integer.
+        // JavaScript-style parseInt: numbers are truncated.
         public static int parseInt(float value) => (int)value;
-        public static int parseInt(double value) => (int)value;
-        public static int parseInt(int value) => value;
-
-        public static int parseInt(string value)
-        {
-            if (value == null) return 0;
-            int i = 0, n = value.Length;
-            while (i < n && char.IsWhiteSpace(value[i])) i++;
-            int start = i;
-            if (i < n && (value[i] == '+' || value[i] == '-')) i++;
-            int digits = i;
-            while (i < n && value[i] >= '0' && value[i] <= '9') i++;
-            if (i == digits) return 0;
-            long.TryParse(value.Substring(start, i - start), NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out long r);
-            return (int)Math.Clamp(r, int.MinValue, int.MaxValue);
-        }
     }
 }

@@ -73,21 +73,10 @@ namespace UnityScript.Lang
             return sb.ToString();
         }
 
-        public override string ToString() => Join(",");
-
         public int Add(object value) { _items.Add(value); return _items.Count - 1; }
         public void RemoveAt(int index) => _items.RemoveAt(index);
         public void Clear() => _items.Clear();
         public void Sort() => _items.Sort(Comparer.DefaultInvariant.Compare);
-        public void Reverse() => _items.Reverse();
-
-        public System.Array ToBuiltin(Type elementType)
-        {
-            System.Array result = System.Array.CreateInstance(elementType, _items.Count);
-            for (int i = 0; i < _items.Count; i++)
-                result.SetValue(Boo.Lang.Runtime.RuntimeServices.Coerce(_items[i], elementType), i);
-            return result;
-        }
 
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
 
