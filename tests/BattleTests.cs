@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
-// Jobs 7-13, 15 and 17: battles started from the global map and played with typed commands on the default
+// Jobs 7-13 and 15-17: battles started from the global map and played with typed commands on the default
 // 1280x800 screen. The player runs as one process per test; the test reads each screen before its next
 // command (mana drops and enemies are where the game puts them). A fixed seed makes each run the same.
 public class BattleTests
@@ -19,12 +19,12 @@ public class BattleTests
 	// The deck screen: card i of Global._battleDeckWithAllCards at (68 + 55i, H/2 - 182), 14 a row, 54x83;
 	// the deck's slots at (68 + 55s, H/2 + 35); "В бой!" at (691, H/2 + 40).
 	const int Managenerator = 0, Flashing = 1, Freezing = 2, Madness = 3, Fireball = 4, Lodge = 5, PoisonousCloud = 7,
-		Firewall = 11, MagicalBarrier = 12, CallToArms = 13, Armageddon = 14, Paling = 17, Spike = 21;
-	const string ToBattle = "click 764 476\n";
-	static string DeckCard(int i) { return "click " + (95 + 55 * (i % 14)) + " " + (259 + 90 * (i / 14)) + "\n"; }
+		Firewall = 11, MagicalBarrier = 12, CallToArms = 13, Armageddon = 14, Paling = 17, Spike = 21, SuperWall = 23, StarTower = 26;
+	internal const string ToBattle = "click 764 476\n";
+	internal static string DeckCard(int i) { return "click " + (95 + 55 * (i % 14)) + " " + (259 + 90 * (i / 14)) + "\n"; }
 	static string DeckSlot(int s) { return "click " + (95 + 55 * s) + " 476\n"; }
 	// The battle HUD: deck card i at (185 + 55i, H - 102), demolish after the slots, "Пауза" and "В меню" top right.
-	static string HudCard(int i) { return "click " + (212 + 55 * i) + " 740\n"; }
+	internal static string HudCard(int i) { return "click " + (212 + 55 * i) + " 740\n"; }
 	static string Demolish(int slots) { return "click " + (227 + 55 * slots) + " 740\n"; }
 	const string Pause = "click 1202 41\n", ToMenu = "click 1202 119\n";
 	// Messages (a 436-wide group at W/2 - 218): PauseMessage/Win "Далее", Loose "Заново"/"На карту",
@@ -33,7 +33,7 @@ public class BattleTests
 		Leave = "click 555 450\n", Cancel = "click 725 450\n", NoBattleOk = "click 640 450\n", StarsNext = "click 640 548\n",
 		MenuContinue = "click 640 359\n", MenuMain = "click 640 435\n";
 	/// <summary>The centre of the field's tile: row r, column c counted from the enemies' side (Global.getVector3OfTileByRowCol).</summary>
-	static string Tile(int r, int c) { return "clickworld " + (41 - 4 * c) + " 0 " + (23 - 4 * r) + "\n"; }
+	internal static string Tile(int r, int c) { return "clickworld " + (41 - 4 * c) + " 0 " + (23 - 4 * r) + "\n"; }
 
 	[Fact]
 	public void Level0TutorialFromANewProfileIsPlayedToAWin()
@@ -81,6 +81,30 @@ public class BattleTests
 		Assert.StartsWith("3,0,", CommonUtils.base64decode(File.ReadAllText(Path.Combine(g.Save, "0", "astra.dat"))));
 		Assert.Equal("997", Count(g.Save, "managenerator"));
 		Assert.Equal("997", Count(g.Save, "lodgemunchkins"));
+		// Level 1: mission 1 (the flashing is new) opens with the camera hint, which closes by itself.
+		Control point = Controls(map).First(c => c.Kind == "Label" && c.Text == "2");
+		Assert.Contains("\"Молния\"", g.Do(point.Click + "wait 1\n" + BriefingNext + BriefingNext + "wait 10\n"));
+		string hint = g.Do(NoticeNext + DeckCard(Managenerator) + DeckCard(Lodge) + ToBattle + "wait 5\n");
+		Assert.Contains("\"Вы можете поворачивать камеру с помощью стрелок и клавиш \"A\" и \"D\".\"", hint);
+		Assert.Contains("Label         1129    28   146    73  \"Пауза\" [font_arial_24_bold_center]\n", g.Do("wait 6\n"));
+		Assert.DoesNotContain("Exception", g.Errors());
+	}
+
+	[Fact]
+	public void TheHugeWaveFlagHintOfLevel6IsShownOnceAndSaved()
+	{
+		// Mission 5 at level 6, its flag hint not seen yet (hlp.dat's fifth flag): 12 s after the sixth wave sets
+		// out, the hint points at the waves' flag and stops the field until it closes.
+		using Game g = new Game(Save(6, "1|1|1|1|0|1|1"));
+		g.Do("wait 10\n");
+		g.ToDeck(5);
+		string battle = g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + ToBattle + "wait 8\n");
+		for (int i = 0; i < 150 && !battle.Contains("Флажок"); i++) battle = g.Do("wait 1\n");
+		Assert.Contains("\"Флажок обозначает большую волну врагов.\\nБерегитесь!\"", battle);
+		Assert.Contains("Box            620    61    48    66   [tutorial_arrow_up]", battle);
+		Assert.Equal(Enemies(g.Do("wait 1\nobjects npc_\n")), Enemies(g.Do("wait 2\nobjects npc_\n")));
+		Assert.DoesNotContain("Флажок", g.Do("wait 6\n"));
+		Assert.Equal("1|1|1|1|1|1|1", File.ReadAllText(Path.Combine(g.Save, "0", "hlp.dat")));
 		Assert.DoesNotContain("Exception", g.Errors());
 	}
 
@@ -280,6 +304,140 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ARowExplodesBesideADroppedEmeraldAndEmeraldHintsAreSavedForTheLoadedProfile()
+	{
+		// Mission 1 played again (level 2) by Элли, who has seen every hint (she is loaded at the start), then by
+		// Тотошка, who has no hlp.dat yet. The deck: the fountain, the lodge and the flashing.
+		string save = Save(2, "1|1|1|1|1|1|1");
+		File.WriteAllText(Path.Combine(save, "profiles.dat"), "Элли\nТотошка\nccccccc\nccccccc\nccccccc");
+		Directory.CreateDirectory(Path.Combine(save, "1"));
+		foreach (string f in new[] { "sl.ini", "astra.dat" }) File.Copy(Path.Combine(save, "0", f), Path.Combine(save, "1", f));
+		using Game g = new Game(save);
+		g.Do("wait 10\n");
+		// Элли: the flashing strikes down the thief of row 3 and its bottle lies there; then row 1's emerald
+		// explodes, which kills row 1's enemies and leaves row 3's bottle where it is.
+		g.ToDeck(1);
+		g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + DeckCard(Flashing) + ToBattle + "wait 8\n");
+		string tile = null;
+		for (int i = 0; i < 150 && tile == null; i++) tile = ThiefTile(g.Do("wait 1\nobjects common_emerald(\n"), 3);
+		const string Bottle = "(?m)^emerald_\\d+_\\d+ \\(9, 0.4, 11\\)$";
+		Assert.Matches(Bottle, g.Do(HudCard(2) + "wait 1\n" + tile + "wait 1\nobjects emerald_\n"));
+		string field = "";
+		for (int i = 0; i < 60 && !field.Contains("spells_spellfireball_exp"); i++) field = g.Do("wait 1\nobjects spells_spellfireball_exp\n");
+		Assert.Contains("spells_spellfireball_exp(Clone) (41, 0.4, 19)", field);
+		field = g.Do("wait 8\nobjects npc_\nobjects emerald_\n");
+		Assert.Matches(Bottle, field);
+		Assert.Matches("(?m)^npc_\\d+_\\d+ \\([\\d.]+, -[\\d.]+, 19\\)$", field);
+		Assert.DoesNotMatch("(?m)^npc_\\d+_\\d+ \\([\\d.]+, 0, 19\\)$", field);
+		Assert.DoesNotContain("изумруд", field);
+		// Тотошка: the first dropped emerald and the first explosion show their hints, saved in his hlp.dat.
+		g.Do(ToMenu + "wait 1\n" + Leave + "wait 2\n");
+		Assert.Contains("\"ИГРОК: Тотошка\"", g.Do("click 640 319\nwait 1\nclick 637 283\nclick 558 561\nwait 2\n"));
+		g.ToDeck(1);
+		g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + DeckCard(Flashing) + ToBattle + "wait 8\n");
+		tile = null;
+		for (int i = 0; i < 150 && tile == null; i++) tile = ThiefTile(g.Do("wait 1\nobjects common_emerald(\n"), -1);
+		string hint = g.Do(HudCard(2) + "wait 1\n" + tile + "wait 0.5\nobjects emerald_\n");
+		Assert.Contains("\"Враг обронил похищенный им изумруд.\\nНажмите на изумруд, чтобы вернуть его на место.\"", hint);
+		Match bottle = Regex.Match(hint, "^emerald_\\d+_\\d+ \\(([\\d.]+), [\\d.]+, ([\\d.]+)\\)", RegexOptions.Multiline);
+		string back = g.Do("clickworld " + bottle.Groups[1].Value + " 2.4 " + bottle.Groups[2].Value + "\nwait 1\nobjects common_emerald(\n");
+		Assert.Contains("common_emerald(Clone) (6, 2, " + bottle.Groups[2].Value + ")", back);
+		Assert.Equal("0|0|0|0|0|1|0", File.ReadAllText(Path.Combine(save, "1", "hlp.dat")));
+		string exploded = "";
+		for (int i = 0; i < 90 && !exploded.Contains("взорвался"); i++) exploded = g.Do("wait 1\n");
+		Assert.Contains("\"Похищенный изумруд взорвался и уничтожил врагов. Но теперь эта дорожка ничем не защищена! Будьте бдительны!\"", exploded);
+		g.Do("wait 8\n");
+		Assert.Equal("0|0|0|0|0|1|1", File.ReadAllText(Path.Combine(save, "1", "hlp.dat")));
+		Assert.Equal("1|1|1|1|1|1|1", File.ReadAllText(Path.Combine(save, "0", "hlp.dat")));
+		Assert.DoesNotContain("Exception", g.Errors());
+	}
+
+	[Fact]
+	public void AStarTowerFiresAgainAfterTheExplodedEmeraldHintStoppedIt()
+	{
+		// Mission 20 played again (level 21) by a profile that has not seen the exploded-emerald hint, which stops
+		// every tower for 8 s and then starts them again. A star tower in row 2 shoots at enemies on its diagonals.
+		using Game g = new Game(Save(21, "1|1|1|1|1|1|0"));
+		g.Do("wait 10\n");
+		g.ToDeck(20);
+		string battle = g.Do(DeckCard(Managenerator) + DeckCard(StarTower) + ToBattle + "wait 8\n" + HudCard(0) + "wait 1\n" + Tile(4, 8) + "wait 1\n");
+		for (int i = 0; i < 60 && Mana(battle) < 150; i++) battle = g.CollectMana(1);
+		g.Do(HudCard(1) + "wait 1\n" + Tile(2, 8) + "wait 1\n");
+		string hint = "";
+		for (int i = 0; i < 150 && !hint.Contains("взорвался"); i++) hint = g.Do("wait 1\n");
+		Assert.Contains("\"Похищенный изумруд взорвался", hint);
+		for (int i = 0; i < 10 && hint.Contains("взорвался"); i++) hint = g.Do("wait 1\n");
+		// A star flies 5 s, less than the pause: any star seen now was shot after it.
+		string stars = "";
+		for (int i = 0; i < 8 && !stars.Contains("spell_startower_star("); i++) stars = g.Do("wait 1\nobjects spell_startower_star\n");
+		Assert.Contains("spell_startower_star(Clone)", stars);
+		Assert.DoesNotContain("Exception", g.Errors());
+	}
+
+	[Fact]
+	public void ADrummerLeftInABattleGivesNoBonusInTheNext()
+	{
+		// Mission 24 (level 25) is left for the main menu as soon as its first wave, two caprals and a drummer, is
+		// out; then mission 23, which has no drummer, with a superwall (800 life) in the first enemy's row.
+		using Game g = new Game(Save(25, "1|1|1|1|1|1|1"));
+		g.Do("wait 10\n");
+		g.ToDeck(24);
+		string field = g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + ToBattle + "wait 8\n");
+		for (int i = 0; i < 60 && Regex.Matches(field, "^npc_\\d+_\\d+ ", RegexOptions.Multiline).Count < 3; i++) field = g.Do("wait 1\nobjects npc_\n");
+		Assert.Contains("\"Играть\"", g.Do(ToMenu + "wait 1\n" + Leave + "wait 2\n"));
+		g.ToDeck(23);
+		field = g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + DeckCard(SuperWall) + ToBattle + "wait 8\n");
+		Match enemy = Match.Empty;
+		for (int i = 0; i < 60 && !enemy.Success; i++) enemy = Regex.Match(g.Do("wait 1\nobjects npc_\n"), "^npc_\\d+_\\d+ \\([\\d.]+, 0, (\\d+)\\)", RegexOptions.Multiline);
+		string wall = "(29, 0, " + enemy.Groups[1].Value + ")";
+		g.Do(HudCard(2) + "wait 1\nclickworld 29 0 " + enemy.Groups[1].Value + "\nwait 1\n");
+		// The enemies' blows wear it down; with the seed it stands 135 s, with the drummer's 20 % (xtiming.ini)
+		// still counted it would fall after 122 s.
+		int seconds = 0;
+		while (seconds < 300 && g.Do("wait 1\nobjects tower_rpc\n").Contains(wall)) seconds++;
+		Assert.InRange(seconds, 128, 299);
+		Assert.DoesNotContain("Exception", g.Errors());
+	}
+
+	/// <summary>The tile a step ahead of the first enemy carrying an emerald away (in the row, or any: -1), else null.</summary>
+	static string ThiefTile(string objects, int row)
+	{
+		foreach (Match m in Regex.Matches(objects, "^common_emerald\\(Clone\\) \\(((?!6,)[\\d.]+), [\\d.]+, ([\\d.]+)\\)", RegexOptions.Multiline))
+		{
+			float x = float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) + 1, z = float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture);
+			int r = (int)Math.Floor(5 - (z - 5) / 4);
+			if (row < 0 || r == row) return Tile(r, (int)Math.Floor(9 - (x - 7) / 4));
+		}
+		return null;
+	}
+
+	[Fact]
+	public void MusicAndSoundsPlayAndFollowTheMusicVolume()
+	{
+		// Mission 1 played again (level 2) with nothing built: its row explosions win it. `objects sound_2d` lists
+		// the sources Global._playMusic and _playUI start, with their clip, volume and state.
+		using Game g = new Game(Save(2, "1|1|1|1|1|1|1"));
+		Assert.Matches(Playing("sound_music_menu", "0.[1-9]\\d*"), g.Do("wait 10\nobjects sound_2d\n"));
+		g.ToDeck(1);
+		Assert.Matches(Playing("sound_music_battle[123]", "0.[1-9]\\d*"), g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + ToBattle + "wait 30\nobjects sound_2d\n"));
+		string won = "";
+		for (int i = 0; i < 150 && !won.Contains("ПОБЕДА!"); i++) won = g.Do("wait 1\nobjects sound_2d\n");
+		Assert.Matches(Playing("sound_music_win", "[\\d.]+"), won);
+		// Back in the main menu, "Настройки" clicks; the music slider at 0 and "Принять" silence the menu music.
+		g.Do(WinNext + "wait 1\n" + StarsNext + "wait 1\nclick 1202 41\nwait 5\n");
+		Assert.Matches(Playing("sound_ui_click", "0.7"), g.Do("click 640 485\nobjects sound_2d\n"));
+		Assert.Matches(Playing("sound_music_menu", "0") + " muted", g.Do("wait 1\nhold 606 308 0.2\nclick 640 571\nwait 1\nobjects sound_2d\n"));
+		Assert.Equal("1|0|70|1", File.ReadAllText(Path.Combine(g.Save, "config.ut")));
+		Assert.DoesNotContain("Exception", g.Errors());
+	}
+
+	/// <summary>An `objects` line of a sound source playing the clip at the volume.</summary>
+	static string Playing(string clip, string volume)
+	{
+		return "(?m)^sound_2d\\(Clone\\) \\(.*\\) sound " + clip + " volume " + volume + " playing";
+	}
+
+	[Fact]
 	public void ALostBattleIsPlayedAgainOrLeftForTheMap()
 	{
 		// Mission 11 played again (level 12) with nothing built: the flying monkeys carry emeralds away,
@@ -290,8 +448,9 @@ public class BattleTests
 		g.Do("wait 10\n");
 		g.ToDeck(11);
 		string battle = g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + ToBattle + "wait 30\n");
-		for (int i = 0; i < 30 && !battle.Contains("ПОРАЖЕНИЕ!"); i++) battle = g.Do("wait 10\n");
+		for (int i = 0; i < 300 && !battle.Contains("ПОРАЖЕНИЕ!"); i++) battle = g.Do("wait 1\nobjects sound_2d\n");
 		Assert.Contains("\"ПОРАЖЕНИЕ!\"", battle);
+		Assert.Matches(Playing("sound_music_loose", "[\\d.]+"), battle);
 		// "Заново" loads the mission again, to its deck.
 		string deck = g.Do(Retry + "wait 12\n");
 		Assert.Contains("\"КОЛОДА\"", deck);
@@ -328,7 +487,7 @@ public class BattleTests
 	}
 
 	/// <summary>The player as one process: each step sends commands and returns what they printed and then the screen.</summary>
-	sealed class Game : IDisposable
+	internal sealed class Game : IDisposable
 	{
 		readonly Process p;
 		readonly Task<string> err;
@@ -388,7 +547,7 @@ public class BattleTests
 	}
 
 	/// <summary>A save folder with one profile at the level, its missions' stars, and hlp.dat (null: none yet).</summary>
-	static string Save(int level, string hlp)
+	internal static string Save(int level, string hlp)
 	{
 		string save = PlayerRun.NewSave();
 		File.WriteAllText(Path.Combine(save, "profiles.dat"), "Элли\nccccccc\nccccccc\nccccccc\nccccccc");
@@ -400,7 +559,7 @@ public class BattleTests
 		return save;
 	}
 
-	static int Mana(string screen)
+	internal static int Mana(string screen)
 	{
 		return int.Parse(Regex.Match(screen, "\"Мана: (-?\\d+)\"").Groups[1].Value);
 	}
