@@ -24,8 +24,8 @@ public static class Assets
 	};
 	const string NpcClips = "idle idleattack walk run jump attack hit hitshort destroy walkafterdestroy death";
 
-	/// <summary>Tower, trap and gain cards: label : s_AI_tower_ class (looked up by name, so a class still
-	/// being written is added once it exists).</summary>
+	/// <summary>Tower, trap and gain cards: label : s_AI_tower_ class (looked up by name: the bomb has
+	/// none).</summary>
 	static readonly string[] Cards =
 	{
 		"managenerator:ManaGenerator", "lodgemunchkins:LodgeMunchkins", "towermunchkins:TowerMunchkins",

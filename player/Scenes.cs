@@ -54,9 +54,7 @@ public static class Scenes
 			"c_GameController_Battle", "c_GameController_BattleSpells", "c_GameController_NpcClassDistribution",
 			"c_GameController_CardClassDistribution", "c_UpdateController", "c_DestroyController", "c_GameController_Base" })
 		{
-			// The controllers still missing from the game (their own issues) are left out until they exist.
 			Type type = Type.GetType(controller + ", Assembly-CSharp");
-			if (type == null) continue;
 			Component c = bus.AddComponent(type);
 			if (type.GetField("layerMaskSquare") != null)
 			{

@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI: GUI, GUIStyle, GUIContent and GUITexture. Each frame the
+// Stand-in for Unity's immediate-mode GUI: GUI, GUIStyle and GUITexture. Each frame the
 // engine runs every OnGUI once, the top (lowest depth) first; controls are recorded with their
 // absolute rects, and a released left button is taken by the first enabled button under it.
 using System.Collections.Generic;
