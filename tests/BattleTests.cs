@@ -516,7 +516,7 @@ public class BattleTests
 			string screen = Do("");
 			for (int i = 0; i < seconds; i++)
 			{
-				string clicks = string.Concat(Controls(screen).Where(c => c.Style == "realbattle_mana").Select(c => c.Click));
+				string clicks = string.Concat(Controls(screen).Where(c => c.Kind == "Button" && c.Style == "emptystyle" && c.W == 100 && c.H == 100).Select(c => c.Click));
 				screen = Do(clicks + "wait 1\n");
 			}
 			return screen;

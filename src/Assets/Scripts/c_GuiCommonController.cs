@@ -563,8 +563,8 @@ public class c_GuiCommonController : MonoBehaviour {
 			Global.globalBus.SendMessage("c_GuiWindowController_command_SetInterface", "PauseMenu");
 		}
 
-		// капли маны; пока показана подсказка, их собирает c_GuiMessageController
-		this.manaFellOffFromManageneraor(!Global._isTutorialShowing);
+		// капли маны собирает c_GuiMessageController: сам во время подсказки, по этому сообщению без нее
+		if(!Global._isTutorialShowing) Global.globalBus.SendMessage("manaFellOffFromManageneraor");
 
 		GUI.enabled = _guiEnabled;
 	}
@@ -596,81 +596,6 @@ public class c_GuiCommonController : MonoBehaviour {
 			Vector3.zero, Quaternion.identity);
 		Global._isCurrentSelectedCard = true;
 		Global._currentSelectedCardTime = Time.time;
-	}
-
-	// капли маны над фонтанами: клик по капле добавляет ману (с проверкой подписи "bmana")
-	private void manaFellOffFromManageneraor(bool canTake){
-		foreach(DictionaryEntry _mr_world in Global._managenerator_manaproduct){
-			Hashtable _mr_hash = _mr_world.Value as Hashtable;
-			if(!RuntimeServices.ToBool(_mr_hash["isExists"])) continue;
-
-			Vector3 _mr = (Vector3)_mr_hash["pos"];
-			Vector3 _mr_on_screen = Camera.main.WorldToScreenPoint(new Vector3(_mr.x, _mr.y + 2, _mr.z));
-			_mr_on_screen.y = Screen.height - _mr_on_screen.y;
-
-			if(canTake){
-				_mr_hash["xshift"] = iTween.FloatUpdate(
-					RuntimeServices.UnboxSingle(_mr_hash["xshift"]),
-					RuntimeServices.UnboxSingle(_mr_hash["xshiftdestination"]),
-					1);
-				if(RuntimeServices.ToBool(_mr_hash["up"])){
-					_mr_hash["yshift"] = iTween.FloatUpdate(RuntimeServices.UnboxSingle(_mr_hash["yshift"]), -30, 3);
-					if(RuntimeServices.UnboxSingle(_mr_hash["yshift"]) <= -28) _mr_hash["up"] = false;
-				} else {
-					_mr_hash["yshift"] = iTween.FloatUpdate(RuntimeServices.UnboxSingle(_mr_hash["yshift"]),
-						!RuntimeServices.EqualityOperator(_mr_hash["mrow"], "4") ? 70 : 30, 1);
-				}
-			}
-
-			float _xshift = RuntimeServices.UnboxSingle(_mr_hash["xshift"]);
-			float _yshift = RuntimeServices.UnboxSingle(_mr_hash["yshift"]);
-
-			GUI.BeginGroup( new Rect(_mr_on_screen.x - 30 + _xshift, _mr_on_screen.y - 30 + _yshift, 100, 100 ) );
-				GUI.Box( new Rect(20, 20, 60, 60), string.Empty, gstyle_common.realbattle_mana);
-				if( canTake && GUI.Button( new Rect(0, 0, 100, 100), string.Empty, gstyle_common.emptystyle) ){
-					this.takeManaBubble(_mr_hash);
-				}
-			GUI.EndGroup();
-		}
-	}
-
-	private void takeManaBubble(Hashtable _mr_hash){
-		Global._someManaHasClickedTime = Time.time;
-		_mr_hash["isExists"] = false;
-
-		if(Global._getSecuritySigning("bmana") == Global._calculateSecuritySigning("bmana",
-			Global._system_manacount.ToString()))
-		{
-			Global._system_manacount += int.Parse(_mr_hash["value"].ToString());
-			Global._generateSecuritySignings("bmana", Global._system_manacount.ToString());
-		} else {
-			return;
-		}
-
-		Global._playSound(Global._walkerCamera, "sound_obj_towers_managenerator_attack");
-
-		if(Global._userLevel == 0 && !Global._isTutorialManaHasTaken){
-			Global.globalBus.SendMessage("c_GuiMessageController_command_ShowTutorial",
-				new Hashtable(new Hash(){
-					{"isSelect", false},
-					{"noPause", true},
-					{"autoNextByTimer", true}, {"autoNextByTimerCount", 6f},
-					{"selectPos", new Vector2(0, 0)},
-					{"tutorialPos", "top"},
-					{"text", "Чем больше фонтанов маны, тем быстрее можно строить башни."},
-					{"callBack", new System.Action(delegate(){
-						Global.globalBus.SendMessage("c_GuiCommonController_tutorial_oneMoreTimeManagenerator");
-					})}
-				})
-			);
-		}
-
-		if(Global._userLevel == 0) Global._isTutorialManaHasTaken = true;
-
-		if(Global._isTutorialManaHasTakenForCheck){
-			Global._isTutorialManaHasTakenForCheck = false;
-			Global.globalBus.SendMessage("c_GameController_Battle_CheckForMana_BuildTowerForTutorial");
-		}
 	}
 
 	// обучение (уровень 0) после первой капли маны: построить еще один фонтан маны, затем начинается первая волна

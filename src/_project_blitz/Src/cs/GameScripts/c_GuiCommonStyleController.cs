@@ -66,7 +66,6 @@ public class c_GuiCommonStyleController : UnityEngine.MonoBehaviour
 	public UnityEngine.GUIStyle font_arial_30_modified_center = new UnityEngine.GUIStyle();
 	public UnityEngine.GUIStyle realbattle_card_slot = new UnityEngine.GUIStyle();
 	public UnityEngine.GUIStyle realbattle_flag = new UnityEngine.GUIStyle();
-	public UnityEngine.GUIStyle realbattle_mana = new UnityEngine.GUIStyle();
 	public virtual void Main()
 	{
 		return;
