@@ -63,6 +63,20 @@ public static class Program
 		RunFrames(1);
 	}
 
+	static void Drag(float x1, float y1, float x2, float y2)
+	{
+		Input.mousePosition = new Vector3(x1, Screen.height - y1, 0f);
+		Input.SetMouseButton(0, true);
+		for (int i = 1; i <= 5; i++)
+		{
+			RunFrames(1);
+			Input.mousePosition = new Vector3(x1 + (x2 - x1) * i / 5, Screen.height - (y1 + (y2 - y1) * i / 5), 0f);
+		}
+		RunFrames(1);
+		Input.SetMouseButton(0, false);
+		RunFrames(1);
+	}
+
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	/// <summary>Runs one typed command; false when it is quit.</summary>
@@ -77,6 +91,7 @@ public static class Program
 			case "click": Click(F(a[0]), F(a[1]), 0f); break;
 			case "hold": Click(F(a[0]), F(a[1]), F(a[2])); break;
 			case "move": Input.mousePosition = new Vector3(F(a[0]), Screen.height - F(a[1]), 0f); RunFrames(1); break;
+			case "drag": Drag(F(a[0]), F(a[1]), F(a[2]), F(a[3])); break;
 			case "type": GUI.Typed = w.Length > 1 ? w[1] : ""; RunFrames(1); break;
 			case "key":
 				KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), a[0], true);

@@ -172,6 +172,16 @@ public class MenuTests
 		Assert.Contains("\"Стена задержит их у башен.\"", s[3]);
 		Assert.Contains("common_battlefield (", s[4]);
 		Assert.DoesNotContain("Exception", r.Err);
+
+		// Level 5: the map is centred on mission 5 and kept on the screen, offset (-640, -280), mission 0 off it;
+		// dragged 600 points right, mission 0's button is at x 110 and opens its briefing.
+		var dragged = PlayerRun.Run(Save(5, "3", "Элли"), Start + Play + "wait 1\n" + Show
+			+ "drag 300 500 900 450\n" + Show + "click 140 650\nwait 1\n" + Show);
+		string[] d = Screens(dragged.Out);
+		Assert.DoesNotContain("\"1\"", d[0]);
+		Assert.Contains(Control("Button", 110, 620, 60, 60, "", "mobile_realbattle_menu_btn"), d[1]);
+		Assert.Contains("\"Король гномов послал деревянную армию на страну Оз!\"", d[2]);
+		Assert.DoesNotContain("Exception", dragged.Err);
 	}
 
 	[Fact]

@@ -78,11 +78,6 @@ namespace UnityEngine
 			return objects.ToArray().Where(g => !g.destroyed && g.active).SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>();
 		}
 
-		public static void SendFocus(bool focus)
-		{
-			foreach (MonoBehaviour b in Behaviours().ToArray()) Invoke(b, "OnApplicationFocus", focus);
-		}
-
 		static void Call(MonoBehaviour b, string method) { Invoke(b, method, null); }
 
 		internal static MethodInfo FindMethod(Type type, string name, bool withArg)
