@@ -115,7 +115,10 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour{
 	private IEnumerator  letsGoToTheNewRoad ()
 	{
 		yield return new WaitForSeconds((float)(UnityEngine.Random.Range((float)_pauseOutMin, (float)_pauseOutMax)));
+		Hashtable _mobEntry = ((Hashtable)Global._mobs[((s_NpcParams)GetComponent("s_NpcParams")).row.ToString()])[gameObject.name] as Hashtable;
+		((Hashtable)Global._mobs[((s_NpcParams)GetComponent("s_NpcParams")).row.ToString()]).Remove(gameObject.name);
 		((s_NpcParams)GetComponent("s_NpcParams")).row = UnityEngine.Mathf.FloorToInt(UnityEngine.Random.Range((float)0, (float)(124)) / 25);
+		if ( _mobEntry != null ) ((Hashtable)Global._mobs[((s_NpcParams)GetComponent("s_NpcParams")).row.ToString()])[gameObject.name] = _mobEntry;
 		gameObject.transform.position = Global.getVector3OfTileByRowCol(((s_NpcParams)GetComponent("s_NpcParams")).row, -5, false, false);
 		((s_NpcParams)GetComponent("s_NpcParams")).isForwardGoing = !((s_NpcParams)GetComponent("s_NpcParams")).isForwardGoing;
 		_canCheckIt = true;
@@ -319,7 +322,7 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour{
 			((s_NpcParams)GetComponent("s_NpcParams")).cellBackward = ((s_NpcParams)GetComponent("s_NpcParams")).cellForward;
 			foreach ( System.Collections.DictionaryEntry __Emerald__ in Global._battleEmeraldBotles )
 			{
-				if ( __Emerald__.Value != null && ((s_EmeraldParams)((__Emerald__.Value as GameObject).transform.Find("mesh")).GetComponent("s_EmeraldParams")).cell == __newCell )
+				if ( (__Emerald__.Value as GameObject) != null && ((s_EmeraldParams)((__Emerald__.Value as GameObject).transform.Find("mesh")).GetComponent("s_EmeraldParams")).cell == __newCell )
 				{
 					if ( ((s_EmeraldParams)((__Emerald__.Value as GameObject).transform.Find("mesh")).GetComponent("s_EmeraldParams")).row == ((s_NpcParams)GetComponent("s_NpcParams")).row )
 					{

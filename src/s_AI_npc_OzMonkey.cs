@@ -250,7 +250,7 @@ public class s_AI_npc_OzMonkey : MonoBehaviour{
 		    
 			foreach (System.Collections.DictionaryEntry emeraldGoAndAvAble in Global._battleEmeraldBotles) { // "first" being a collecting --> its safe
 				
-				if(!(emeraldGoAndAvAble.Value == null) && (emeraldGoAndAvAble.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().cell == prevabsCell && (emeraldGoAndAvAble.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().row == gameObject.GetComponent<s_NpcParams>().row) {
+				if(!((emeraldGoAndAvAble.Value as GameObject) == null) && (emeraldGoAndAvAble.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().cell == prevabsCell && (emeraldGoAndAvAble.Value as GameObject).transform.Find("mesh").GetComponent<s_EmeraldParams>().row == gameObject.GetComponent<s_NpcParams>().row) {
 
 				gameObject.GetComponent<s_NpcParams>().cellForward = prevabsCell;
 					

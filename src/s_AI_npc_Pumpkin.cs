@@ -150,7 +150,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
 		if(_tcell != GetComponent<s_NpcParams>().cellForward) {
 			GetComponent<s_NpcParams>().cellBackward = GetComponent<s_NpcParams>().cellForward;
 			foreach (DictionaryEntry _tr in Global._battleEmeraldBotles) {
-				if (_tr.Value != null) {
+				if ((_tr.Value as GameObject) != null) {
 					if ((_tr.Value as GameObject).transform.Find ("mesh").GetComponent<s_EmeraldParams> ().cell == _tcell && (_tr.Value as GameObject).transform.Find ("mesh").GetComponent<s_EmeraldParams> ().row == GetComponent<s_NpcParams>().row) {
 						GetComponent<s_NpcParams>().cellForward = _tcell;
 						GetComponent<s_NpcParams>().isForwardGoing = false;

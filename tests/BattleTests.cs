@@ -353,6 +353,70 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void EnemiesWalkOnPastAnEmeraldBottleThatWasClickedBack()
+	{
+		// Mission 4 played again (level 5) with nothing built: the flashing strikes down the first thief, whose
+		// bottle is clicked back; the enemies, the drummer of the last wave among them, look for bottles at each
+		// new cell (Global._battleEmeraldBotles keeps the entry of the one that is gone) until the battle ends.
+		using Game g = new Game(Save(5, "1|1|1|1|1|1|1"));
+		g.Do("wait 10\n");
+		g.ToDeck(4);
+		g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + DeckCard(Flashing) + ToBattle + "wait 8\n");
+		string tile = null;
+		for (int i = 0; i < 150 && tile == null; i++) tile = ThiefTile(g.Do("wait 1\nobjects common_emerald(\n"), -1);
+		Match bottle = Regex.Match(g.Do(HudCard(2) + "wait 1\n" + tile + "wait 1\nobjects emerald_\n"), "^emerald_\\d+_\\d+ \\(([\\d.]+), [\\d.]+, ([\\d.]+)\\)", RegexOptions.Multiline);
+		string battle = g.Do("clickworld " + bottle.Groups[1].Value + " 2.4 " + bottle.Groups[2].Value + "\nwait 1\nobjects emerald_\n");
+		Assert.DoesNotMatch("(?m)^emerald_", battle);
+		for (int i = 0; i < 300 && !battle.Contains("ПОБЕДА!") && !battle.Contains("ПОРАЖЕНИЕ!"); i++) battle = g.Do("wait 1\n");
+		Assert.Matches("\"(ПОБЕДА|ПОРАЖЕНИЕ)!\"", battle);
+		Assert.DoesNotContain("Exception", g.Errors());
+	}
+
+	[Fact]
+	public void AJackPumpkinheadThatChangedRowDiesThereAndLeavesNoEntryBehind()
+	{
+		// Mission 23 played again (level 24): the jack pumpkinhead of the last wave walks in from the enemies' side,
+		// throws its pumpkins and goes back out to take a new row. A lodge aims at the enemies filed under its own
+		// row in Global._mobs: those of the new row kill the jack, those of the first one read that row to the end.
+		using Game g = new Game(Save(24, "1|1|1|1|1|1|1"));
+		g.Do("wait 10\n");
+		g.ToDeck(23);
+		g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + ToBattle + "wait 8\n");
+		// Mana fountains first; lodges by the jack's way in, once it is seen, in every row but its first, and in
+		// that one as well when it has left it; fallen lodges are built again.
+		var builds = new List<(int Card, string Tile)>(Enumerable.Range(0, 5).Select(r => (0, Tile(r, 8))));
+		string first = null, battle = g.CollectMana(1);
+		bool moved = false, gone = false;
+		for (int i = 0; i < 600 && !gone; i++)
+		{
+			Match jack = Regex.Match(g.Do("objects tikva\n"), "^tikva \\([\\d.]+, [\\d.]+, (\\d+)\\)", RegexOptions.Multiline);
+			if (jack.Success && first == null)
+			{
+				first = jack.Groups[1].Value;
+				builds.AddRange(new[] { 2, 3 }.SelectMany(c => Enumerable.Range(0, 5).Where(r => r != (23 - int.Parse(first)) / 4).Select(r => (1, Tile(r, c)))));
+			}
+			if (jack.Success && !moved && jack.Groups[1].Value != first)
+			{
+				moved = true;
+				builds.InsertRange(0, new[] { 2, 3, 4 }.Select(c => (1, Tile((23 - int.Parse(first)) / 4, c))));
+			}
+			gone = first != null && !jack.Success;
+			if (builds.Count > 0 && Mana(battle) >= 50 && !battle.Contains("Label          " + (185 + 55 * builds[0].Card) + "   723"))
+			{
+				var next = builds[0];
+				builds.RemoveAt(0);
+				if (next.Card == 1) builds.Add(next);
+				g.Do(HudCard(next.Card) + "wait 1\n" + next.Tile + "wait 1\n");
+			}
+			battle = g.CollectMana(1);
+		}
+		Assert.True(moved, "the jack pumpkinhead changed row");
+		Assert.True(gone, "the jack pumpkinhead died");
+		g.Do("wait 15\n");
+		Assert.DoesNotContain("Exception", g.Errors());
+	}
+
+	[Fact]
 	public void AStarTowerFiresAgainAfterTheExplodedEmeraldHintStoppedIt()
 	{
 		// Mission 20 played again (level 21) by a profile that has not seen the exploded-emerald hint, which stops

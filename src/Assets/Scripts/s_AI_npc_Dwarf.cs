@@ -182,7 +182,7 @@ public class s_AI_npc_Dwarf : MonoBehaviour {
         if(q!=gameObject.GetComponent<s_NpcParams>().cellForward) { // pick up emerald
             gameObject.GetComponent<s_NpcParams>().cellBackward = gameObject.GetComponent<s_NpcParams>().cellForward;
             foreach (DictionaryEntry pair in Global._battleEmeraldBotles) {
-                if(pair.Value!=null) {
+                if((pair.Value as GameObject)!=null) {
                     if((((GameObject)pair.Value).transform.Find("mesh").GetComponent<s_EmeraldParams>().cell==q) && (((GameObject)pair.Value).transform.Find("mesh").GetComponent<s_EmeraldParams>().row==gameObject.GetComponent<s_NpcParams>().row)) {
                         gameObject.GetComponent<s_NpcParams>().cellForward = q;
                         gameObject.GetComponent<s_NpcParams>().isForwardGoing = false;

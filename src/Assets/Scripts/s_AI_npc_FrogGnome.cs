@@ -307,7 +307,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
         if (cell_cur != ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward) {
             ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellBackward = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward;
             foreach (DictionaryEntry ks in Global._battleEmeraldBotles) {
-                if (ks.Value != null
+                if ((ks.Value as GameObject) != null
                     && ((s_EmeraldParams)((GameObject)ks.Value).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell == cell_cur
                     && ((s_EmeraldParams)((GameObject)ks.Value).transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row == ((s_NpcParams)GetComponent(typeof(s_NpcParams))).row) {
                     ((s_NpcParams)GetComponent(typeof(s_NpcParams))).cellForward = cell_cur;

@@ -799,7 +799,7 @@ current_cell >= -1
             //step forward check
             foreach (DictionaryEntry someEnto in Global._battleEmeraldBotles)
             {
-                if (someEnto.Value != null)
+                if ((someEnto.Value as GameObject) != null)
                     if (((GameObject)someEnto.Value).transform.Find("mesh").GetComponent<s_EmeraldParams>().cell ==
                         currentCell &&
                         ((GameObject)someEnto.Value).transform.Find("mesh").GetComponent<s_EmeraldParams>().row ==

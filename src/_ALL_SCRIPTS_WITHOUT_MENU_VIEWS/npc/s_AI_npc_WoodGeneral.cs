@@ -304,7 +304,7 @@ public class s_AI_npc_WoodGeneral : MonoBehaviour
 			foreach (object o in Global._battleEmeraldBotles)
 			{
 				DictionaryEntry entry = (DictionaryEntry)o;
-				if (entry.Value != null
+				if ((entry.Value as GameObject) != null
 					&& ((s_EmeraldParams)(entry.Value as GameObject).transform.Find("mesh")
 							.GetComponent(typeof(s_EmeraldParams))).cell == ccell
 					&& ((s_EmeraldParams)(entry.Value as GameObject).transform.Find("mesh")

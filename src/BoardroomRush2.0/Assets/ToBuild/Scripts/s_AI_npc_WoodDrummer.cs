@@ -225,7 +225,7 @@ public class s_AI_npc_WoodDrummer : MonoBehaviour
                         this.GetComponent< s_NpcParams >().cellBackward = this.GetComponent< s_NpcParams >().cellForward;
                         foreach(DictionaryEntry entry in Global._battleEmeraldBotles)
                         {
-                                if (entry.Value != null)
+                                if ((entry.Value as GameObject) != null)
                                 {
                                         GameObject _emeraldbalbottle = (GameObject)entry.Value;
                                         if (( forwardItogCell1 == _emeraldbalbottle.transform.Find("mesh").GetComponent< s_EmeraldParams >().cell) && (this.GetComponent< s_NpcParams >().row == _emeraldbalbottle.transform.Find("mesh").GetComponent< s_EmeraldParams >().row))
