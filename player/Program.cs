@@ -54,9 +54,12 @@ public static class Program
 		for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Step();
 	}
 
+	/// <summary>Puts the mouse on GUI point X,Y (origin top-left; Input has Unity's bottom-left origin).</summary>
+	static void Point(float x, float y) { Input.mousePosition = new Vector3(x, Screen.height - y, 0f); }
+
 	static void Click(float x, float y, float holdSeconds)
 	{
-		Input.mousePosition = new Vector3(x, Screen.height - y, 0f);
+		Point(x, y);
 		Input.SetMouseButton(0, true);
 		RunFrames(holdSeconds > 0f ? Frames(holdSeconds) : 1);
 		Input.SetMouseButton(0, false);
@@ -65,12 +68,12 @@ public static class Program
 
 	static void Drag(float x1, float y1, float x2, float y2)
 	{
-		Input.mousePosition = new Vector3(x1, Screen.height - y1, 0f);
+		Point(x1, y1);
 		Input.SetMouseButton(0, true);
 		for (int i = 1; i <= 5; i++)
 		{
 			RunFrames(1);
-			Input.mousePosition = new Vector3(x1 + (x2 - x1) * i / 5, Screen.height - (y1 + (y2 - y1) * i / 5), 0f);
+			Point(x1 + (x2 - x1) * i / 5, y1 + (y2 - y1) * i / 5);
 		}
 		RunFrames(1);
 		Input.SetMouseButton(0, false);
@@ -90,7 +93,7 @@ public static class Program
 			case "wait": RunFrames(Frames(F(a[0]))); break;
 			case "click": Click(F(a[0]), F(a[1]), 0f); break;
 			case "hold": Click(F(a[0]), F(a[1]), F(a[2])); break;
-			case "move": Input.mousePosition = new Vector3(F(a[0]), Screen.height - F(a[1]), 0f); RunFrames(1); break;
+			case "move": Point(F(a[0]), F(a[1])); RunFrames(1); break;
 			case "drag": Drag(F(a[0]), F(a[1]), F(a[2]), F(a[3])); break;
 			case "type": GUI.Typed = w.Length > 1 ? w[1] : ""; RunFrames(1); break;
 			case "key":
