@@ -386,6 +386,7 @@ public class BattleTests
 		// that one as well when it has left it; fallen lodges are built again.
 		var builds = new List<(int Card, string Tile)>(Enumerable.Range(0, 5).Select(r => (0, Tile(r, 8))));
 		string first = null, battle = g.CollectMana(1);
+		int firstRow = -1;
 		bool moved = false, gone = false;
 		for (int i = 0; i < 600 && !gone; i++)
 		{
@@ -393,12 +394,13 @@ public class BattleTests
 			if (jack.Success && first == null)
 			{
 				first = jack.Groups[1].Value;
-				builds.AddRange(new[] { 2, 3 }.SelectMany(c => Enumerable.Range(0, 5).Where(r => r != (23 - int.Parse(first)) / 4).Select(r => (1, Tile(r, c)))));
+				firstRow = (23 - int.Parse(first)) / 4;
+				builds.AddRange(new[] { 2, 3 }.SelectMany(c => Enumerable.Range(0, 5).Where(r => r != firstRow).Select(r => (1, Tile(r, c)))));
 			}
 			if (jack.Success && !moved && jack.Groups[1].Value != first)
 			{
 				moved = true;
-				builds.InsertRange(0, new[] { 2, 3, 4 }.Select(c => (1, Tile((23 - int.Parse(first)) / 4, c))));
+				builds.InsertRange(0, new[] { 2, 3, 4 }.Select(c => (1, Tile(firstRow, c))));
 			}
 			gone = first != null && !jack.Success;
 			if (builds.Count > 0 && Mana(battle) >= 50 && !battle.Contains("Label          " + (185 + 55 * builds[0].Card) + "   723"))
