@@ -62,7 +62,7 @@ public class s_HorizontalCamera : MonoBehaviour
 			}
 			else if (Global._library_deck_offset_y + straightnes <= 0 && Global._library_deck_offset_y + straightnes >= -(Global._library_deck_height - 293))
 			{
-				Global._library_deck_offset_y = (int)(Global._library_deck_offset_y + straightnes);
+				Global._library_deck_offset_y = (straightnes < 0) ? Mathf.FloorToInt(Global._library_deck_offset_y + straightnes) : Mathf.CeilToInt(Global._library_deck_offset_y + straightnes);
 			}
 			else if (Global._library_deck_offset_y + straightnes <= -(Global._library_deck_height - 293))
 			{

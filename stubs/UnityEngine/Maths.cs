@@ -236,6 +236,7 @@ namespace UnityEngine
         public static float Tan(float f) => (float)Math.Tan(f);
 
         public static int FloorToInt(float f) => (int)Math.Floor(f);
+        public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         /// <summary>1 for zero or positive, -1 for negative.</summary>
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
