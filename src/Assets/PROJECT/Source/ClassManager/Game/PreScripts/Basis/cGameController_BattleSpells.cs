@@ -174,6 +174,9 @@ public class c_GameController_BattleSpells : MonoBehaviour {
         } else if (object.Equals(spellhash["type"], "spellarmageddon")) {
             Global._isSpellFiredWithOffsetByRow = false;
             Global._isSpellFiredWithOffsetByCell = true;
+        } else {
+            Global._isSpellFiredWithOffsetByRow = false;
+            Global._isSpellFiredWithOffsetByCell = false;
         }
 		Global._currentSelectedCardHashtable = spellhash;
         Global._currentSelectedCardCursorGO = new GameObject();
