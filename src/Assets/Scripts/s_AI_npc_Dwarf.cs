@@ -505,8 +505,9 @@ public class s_AI_npc_Dwarf : MonoBehaviour {
             yield return new WaitForSeconds(duration);
 
             someFreezeStack.Pop();
-            if (gameObject!=null && someFreezeStack.length <= 0 && !isFreezed) {
-                gameObject.GetComponent<s_CreatureDwarfAnimationController>().setSpeedForAnimations(gameObject.GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
+            if (gameObject!=null && someFreezeStack.length <= 0) {
+                if (!isFreezed)
+                    gameObject.GetComponent<s_CreatureDwarfAnimationController>().setSpeedForAnimations(gameObject.GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
                 gameObject.GetComponent<s_NpcParams>().walkSpeed = gameObject.GetComponent<s_NpcParams>().etalonWalkSpeed;
             }
             if(someFreezeFX!=null)
