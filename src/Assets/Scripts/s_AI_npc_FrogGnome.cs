@@ -84,7 +84,7 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                     hh.makeStepToAttackingTarget();
                 }
             }
-            else if (!this.isFirstTowerHasBeenJumped && ((s_CardParams)_aiCurrentTarget.GetComponent(typeof(s_CardParams))).label != "superwall") {
+            else if (!this.isFirstTowerHasBeenJumped && _aiCurrentTarget.GetComponent(typeof(s_CardParams)) != null && ((s_CardParams)_aiCurrentTarget.GetComponent(typeof(s_CardParams))).label != "superwall") {
                 if (!this.isFirstTowerHasBeenJumpedFlag) {
                     this.isFirstTowerHasBeenJumpedFlag = true;
                     StartCoroutine(s_AI_npc_FrogGnome_command_makeJumpOverCurrentTarget());
@@ -161,9 +161,11 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
         _someEmerald.transform.localPosition = new Vector3(0, 6, 0);
         if (!_isSpeedWasSlowed) {
             _isSpeedWasSlowed = true;
-            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
+            ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed / 1.5f;
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed;
             ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100;
+            if (someFreezeStack.length > 0)
+                ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
         }
         c.makeStepBackward();
     }
@@ -415,9 +417,11 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             ((s_NpcParams)GetComponent(typeof(s_NpcParams))).xcenteroffset = 1.3f;
             if (!_isSpeedWasSlowed) {
                 _isSpeedWasSlowed = true;
-                ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
+                ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed / 1.5f;
                 ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed;
                 ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100;
+                if (someFreezeStack.length > 0)
+                    ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
             }
             if (!((s_NpcParams)GetComponent(typeof(s_NpcParams))).isDead)
                  ((s_CreatureFrogAnimationController)GetComponent(typeof(s_CreatureFrogAnimationController))).setWalkAnimation();
@@ -585,9 +589,11 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
         if (!_isSpeedWasSlowed)
         {
             _isSpeedWasSlowed = true;
-            ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
+            ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed / 1.5f;
             ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed;
             ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100;
+            if (someFreezeStack.length > 0)
+                ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
         }
         isFirstTowerHasBeenJumped = true;
         if (!isFreezed)
@@ -707,9 +713,10 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
             ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
             yield return new WaitForSeconds(duration);
             someFreezeStack.Pop();
-            if (gameObject != null && someFreezeStack.length <= 0 && !isFreezed)
+            if (gameObject != null && someFreezeStack.length <= 0)
             {
-                ((s_CreatureFrogAnimationController)GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                if (!isFreezed)
+                    ((s_CreatureFrogAnimationController)GetComponent(typeof(s_CreatureFrogAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
                 ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
             }
             if (someFreezeFX != null)
@@ -736,9 +743,11 @@ public class s_AI_npc_FrogGnome : MonoBehaviour
                     _isSpeedWasSlowed = true;
                     isFirstTowerHasBeenJumped = true;
                     isFirstTowerHasBeenJumpedFlag = true;
-                    ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed / 1.5f;
+                    ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed / 1.5f;
                     ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed;
                     ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed - ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed * Global._icetower_percentslowage / 100;
+                    if (someFreezeStack.length > 0)
+                        ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
                 }
             }
         }
