@@ -593,9 +593,9 @@ public class s_AI_npc_WoodDrummer : MonoBehaviour
                         this.GetComponent< s_NpcParams >().walkSpeed = this.GetComponent< s_NpcParams >().someFreezeWalkSpeed;
         		yield return new WaitForSeconds(duration);
         		this.someFreezeStack.Pop();
-        		if (this.gameObject != null && this.someFreezeStack.length <= 0 && !this.isFreezed)
+        		if (this.gameObject != null && this.someFreezeStack.length <= 0)
         		{
-				this.GetComponent< s_CreatureAnimationController >().setSpeedForAnimations(this.GetComponent< s_NpcParams >().etalonWalkAnimationSpeed);
+				if (!this.isFreezed) this.GetComponent< s_CreatureAnimationController >().setSpeedForAnimations(this.GetComponent< s_NpcParams >().etalonWalkAnimationSpeed);
                         	this.GetComponent< s_NpcParams >().walkSpeed = this.GetComponent< s_NpcParams >().etalonWalkSpeed;
         		}
         		
