@@ -113,8 +113,10 @@ public class s_AI_tower_Mine : MonoBehaviour {
 	private void setDamageToNpcsUnderAttacked(int damage){
             if ( Global._mobs.ContainsKey( (GetComponent(typeof(s_CardParams)) as s_CardParams).row.ToString() ) ) {
 		        Hashtable currentRow = ( Global._mobs[(GetComponent(typeof(s_CardParams)) as s_CardParams).row.ToString()] as Hashtable);
+				ArrayList hitMobs = new ArrayList();
 				for (int i =-1; i<=1; i++) {
 		   			foreach(DictionaryEntry mob in currentRow){
+						if (hitMobs.Contains(mob.Key)) continue;
 						GameObject currObj = (( mob.Value as Hashtable)["go"] as GameObject);
 						
                         int cellForward  = (currObj.GetComponent(typeof(s_NpcParams)) as s_NpcParams).cellForward;
@@ -129,6 +131,7 @@ public class s_AI_tower_Mine : MonoBehaviour {
                             (cellForward == (GetComponent(typeof(s_CardParams)) as s_CardParams).cell+i || 
 							 cellBackward == (GetComponent(typeof(s_CardParams)) as s_CardParams).cell+i))
 								{
+									hitMobs.Add(mob.Key);
 									bool critHit = Global._calculateCritHit((GetComponent(typeof(s_CardParams)) as s_CardParams)._chanceForCritToHealthNpc,
 									(GetComponent(typeof(s_CardParams)) as s_CardParams)._chanceForCritToIllNpc,
 									(currObj.GetComponent(typeof(s_NpcParams)) as s_NpcParams).life_CUR,
