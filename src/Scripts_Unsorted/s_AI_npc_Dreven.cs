@@ -134,6 +134,10 @@ public class s_AI_npc_Dreven : MonoBehaviour
                 ((s_CreatureDrevenAnimationController)(object)GetComponent(typeof(s_CreatureDrevenAnimationController)))
                 .animationt["cast"].length - 0.05f);
             _isMushroomCastingRightNow = false;
+            if (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isDead)
+            {
+                yield break;
+            }
             ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isMoving = true;
             for (int i = 0; i < 5; i++)
             {
@@ -1094,11 +1098,12 @@ public class s_AI_npc_Dreven : MonoBehaviour
             yield return new WaitForSeconds(duration);
             this.someFreezeStack.Pop();
             if (gameObject != null &&
-                this.someFreezeStack.length <= 0 && !this.isFreezed)
+                this.someFreezeStack.length <= 0)
             {
-                ((s_CreatureDrevenAnimationController)GetComponent(
-                    typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(
-                    ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                if (!this.isFreezed)
+                    ((s_CreatureDrevenAnimationController)GetComponent(
+                        typeof(s_CreatureDrevenAnimationController))).setSpeedForAnimations(
+                        ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
                 ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed =
                     ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
             }
