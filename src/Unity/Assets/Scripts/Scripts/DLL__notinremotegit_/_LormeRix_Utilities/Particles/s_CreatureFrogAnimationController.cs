@@ -267,7 +267,7 @@ public class s_CreatureFrogAnimationController : MonoBehaviour
         switch (_currentAnimation)
         {
             case CreatureFrogAnimations.JumpFailFrog:
-                animationt.Play("jump");
+                animationt.Play("jumpfailfrog");
                 break;
             case CreatureFrogAnimations.Attack:
                 animationt.CrossFade("attack");
