@@ -69,7 +69,7 @@ test_tile2 = Global.testDrawTileUnderNpc(transform.GetComponent<s_NpcParams>().r
 				||  (Vector3.Distance(_aiCurrentTarget.transform.position,new Vector3(gameObject.transform.position.x+transform.GetComponent<s_NpcParams>().xcenteroffset,gameObject.transform.position.y,gameObject.transform.position.z)) > transform.GetComponent<s_NpcParams>().distanceAttack && !transform.GetComponent<s_NpcParams>().isForwardGoing)
 				){
 				if(transform.GetComponent<s_NpcParams>().isMoving) makeStepToAttackingTarget();
-			}else if(!isFirstTowerHasBeenJumped && _aiCurrentTarget.GetComponent<s_CardParams>().label != "superwall"){
+			}else if(!isFirstTowerHasBeenJumped && _aiCurrentTarget.GetComponent<s_CardParams>() != null && _aiCurrentTarget.GetComponent<s_CardParams>().label != "superwall"){
 				if(!isFirstTowerHasBeenJumpedFlag) {
 isFirstTowerHasBeenJumpedFlag = true;
 					StartCoroutine(s_AI_npc_SaberToothedTiger_command_makeJumpOverCurrentTarget());
@@ -126,10 +126,11 @@ isFirstTowerHasBeenJumpedFlag = true;
 
 		if(!_isSpeedWasSlowed){
 			_isSpeedWasSlowed = true;
-			transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().walkSpeed/2;
+			transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().etalonWalkSpeed/2;
 
 			transform.GetComponent<s_NpcParams>().etalonWalkSpeed = transform.GetComponent<s_NpcParams>().walkSpeed;
 			transform.GetComponent<s_NpcParams>().someFreezeWalkSpeed = (transform.GetComponent<s_NpcParams>().walkSpeed - ((transform.GetComponent<s_NpcParams>().walkSpeed*Global._icetower_percentslowage)/100));
+			if(someFreezeStack.length > 0) transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().someFreezeWalkSpeed;
 		}
 
 		makeStepBackward();
@@ -518,10 +519,11 @@ if(test_tile2 != null) DestroyImmediate(test_tile2);
 		
 		if(!_isSpeedWasSlowed){
 			_isSpeedWasSlowed = true;
-			transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().walkSpeed/2;
+			transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().etalonWalkSpeed/2;
 
 			transform.GetComponent<s_NpcParams>().etalonWalkSpeed = transform.GetComponent<s_NpcParams>().walkSpeed;
 			transform.GetComponent<s_NpcParams>().someFreezeWalkSpeed = (transform.GetComponent<s_NpcParams>().walkSpeed - ((transform.GetComponent<s_NpcParams>().walkSpeed*Global._icetower_percentslowage)/100));
+			if(someFreezeStack.length > 0) transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().someFreezeWalkSpeed;
 		}
 
 		isFirstTowerHasBeenJumped = true;
@@ -676,8 +678,8 @@ yield return new WaitForSeconds(duration);
 
 			someFreezeStack.Pop();
 
-			if(gameObject != null && someFreezeStack.length <= 0 && !isFreezed){
-				transform.GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(transform.GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
+			if(gameObject != null && someFreezeStack.length <= 0){
+				if(!isFreezed) transform.GetComponent<s_CreatureAnimationController>().setSpeedForAnimations(transform.GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
 				transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().etalonWalkSpeed;
 			}
 
@@ -707,10 +709,11 @@ yield return new WaitForSeconds(duration);
 					_isSpeedWasSlowed = true;
 					isFirstTowerHasBeenJumped = true;
 					isFirstTowerHasBeenJumpedFlag = true;
-					transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().walkSpeed/2;
+					transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().etalonWalkSpeed/2;
 					
 					transform.GetComponent<s_NpcParams>().etalonWalkSpeed = transform.GetComponent<s_NpcParams>().walkSpeed;
 					transform.GetComponent<s_NpcParams>().someFreezeWalkSpeed = (transform.GetComponent<s_NpcParams>().walkSpeed - ((transform.GetComponent<s_NpcParams>().walkSpeed*Global._icetower_percentslowage)/100));
+					if(someFreezeStack.length > 0) transform.GetComponent<s_NpcParams>().walkSpeed = transform.GetComponent<s_NpcParams>().someFreezeWalkSpeed;
 				}
 
 			}
