@@ -1273,7 +1273,7 @@ public class c_GameController_Battle : MonoBehaviour
         {
             if (Global.mapRows == 3)
             {
-                row = Mathf.FloorToInt(UnityEngine.Random.Range(25f, 75f) / 25f);
+                row = Mathf.FloorToInt(UnityEngine.Random.Range(25f, 99f) / 25f);
             }
             else if (Global.mapRows == 5)
             {
@@ -1321,17 +1321,17 @@ public class c_GameController_Battle : MonoBehaviour
             }
             else if (fnm == "1_random_wave")
             {
-                rows.Push(Mathf.FloorToInt(UnityEngine.Random.Range(25f, 75f) / 25f));
+                rows.Push(Mathf.FloorToInt(UnityEngine.Random.Range(25f, 99f) / 25f));
             }
             else if (fnm == "2_random_wave")
             {
-                int firstRow = Mathf.FloorToInt(UnityEngine.Random.Range(25f, 75f) / 25f);
+                int firstRow = Mathf.FloorToInt(UnityEngine.Random.Range(25f, 99f) / 25f);
                 rows.Push(firstRow);
                 rows.Push(getRandomNotEqualNumbersRows(firstRow));
             }
             else if (fnm == "2_near_wave")
             {
-                int firstRow = Mathf.FloorToInt(UnityEngine.Random.Range(25f, 75f) / 25f);
+                int firstRow = Mathf.FloorToInt(UnityEngine.Random.Range(25f, 99f) / 25f);
                 rows.Push(firstRow);
                 if (firstRow == 1 || firstRow == 3)
                 {
