@@ -177,7 +177,7 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
 			if (GetComponent<s_NpcParams>().life_CUR <= 0) {
 				if(_is_some_freezing) {
 					StartCoroutine (getToDeath ());
-				} else {
+				} else if (creatureCanAttack) {
 					iTween.Stop (this.gameObject);
 					this.creatureCanAttack = false;
 					this.creatureCanAttackTime = Time.time;
@@ -472,8 +472,9 @@ public class s_AI_npc_Pumpkin : MonoBehaviour
 				_is_some_freezing = true;
 				yield return new WaitForSeconds (duration);
 				someFreezeStack.Pop ();
-				if (this.gameObject != null && someFreezeStack.length <= 0 && !isFreezed) {
-					GetComponent<s_CreaturePumpkinAnimationController> ().setSpeedForAnimations (GetComponent<s_NpcParams> ().etalonWalkAnimationSpeed);
+				if (this.gameObject != null && someFreezeStack.length <= 0) {
+					if (!isFreezed)
+						GetComponent<s_CreaturePumpkinAnimationController> ().setSpeedForAnimations (GetComponent<s_NpcParams> ().etalonWalkAnimationSpeed);
 					GetComponent<s_NpcParams> ().walkSpeed = GetComponent<s_NpcParams> ().etalonWalkSpeed;
 					_is_some_freezing = false;
 				}
