@@ -524,9 +524,10 @@ public class s_AI_npc_JackPumpkinhead : MonoBehaviour{
 			((s_NpcParams)GetComponent("s_NpcParams")).walkSpeed = ((s_NpcParams)GetComponent("s_NpcParams")).someFreezeWalkSpeed;
 			yield return new WaitForSeconds((float)duration);
 			someFreezeStack.Pop();
-			if ( gameObject != null && someFreezeStack.length <= 0 && isFreezed == false )
+			if ( gameObject != null && someFreezeStack.length <= 0 )
 			{
-				((s_CreatureJackPumpkinheadAnimationController)GetComponent("s_CreatureJackPumpkinheadAnimationController")).setSpeedForAnimations(((s_NpcParams)GetComponent("s_NpcParams")).etalonWalkAnimationSpeed);
+				if ( isFreezed == false )
+					((s_CreatureJackPumpkinheadAnimationController)GetComponent("s_CreatureJackPumpkinheadAnimationController")).setSpeedForAnimations(((s_NpcParams)GetComponent("s_NpcParams")).etalonWalkAnimationSpeed);
 				((s_NpcParams)GetComponent("s_NpcParams")).walkSpeed = ((s_NpcParams)GetComponent("s_NpcParams")).etalonWalkSpeed;
 			}
 			if ( freezeFlag != null )

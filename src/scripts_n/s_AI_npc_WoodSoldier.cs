@@ -635,9 +635,10 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
             ((s_NpcParams) ((s_NpcParams) GetComponent(typeof(s_NpcParams)))).walkSpeed = ((s_NpcParams) ((s_NpcParams) GetComponent(typeof(s_NpcParams)))).someFreezeWalkSpeed;
             yield return new WaitForSeconds(duration);
             someFreezeStack.Pop();
-            if (((GameObject) gameObject) != null && someFreezeStack.length <= 0 && !isFreezed)
+            if (((GameObject) gameObject) != null && someFreezeStack.length <= 0)
             {
-                ((s_CreatureAnimationController) ((s_CreatureAnimationController) GetComponent(typeof(s_CreatureAnimationController)))).setSpeedForAnimations(((s_NpcParams) ((s_NpcParams) GetComponent(typeof(s_NpcParams)))).etalonWalkAnimationSpeed);
+                if (!isFreezed)
+                    ((s_CreatureAnimationController) ((s_CreatureAnimationController) GetComponent(typeof(s_CreatureAnimationController)))).setSpeedForAnimations(((s_NpcParams) ((s_NpcParams) GetComponent(typeof(s_NpcParams)))).etalonWalkAnimationSpeed);
                 ((s_NpcParams) ((s_NpcParams) GetComponent(typeof(s_NpcParams)))).walkSpeed = ((s_NpcParams) ((s_NpcParams) GetComponent(typeof(s_NpcParams)))).etalonWalkSpeed;
             }
             if (someFreezeFX != null)

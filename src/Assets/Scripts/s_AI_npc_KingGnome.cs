@@ -1107,9 +1107,10 @@ current_cell >= -1
 
                 someFreezeStack.Pop();
 
-                if (gameObject != null && someFreezeStack.length <= 0 && !isFreezed)
+                if (gameObject != null && someFreezeStack.length <= 0)
                 {
-                    GetComponent<s_CreatureKingGnomeAnimationController>().setSpeedForAnimations(GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
+                    if (!isFreezed)
+                        GetComponent<s_CreatureKingGnomeAnimationController>().setSpeedForAnimations(GetComponent<s_NpcParams>().etalonWalkAnimationSpeed);
                     GetComponent<s_NpcParams>().walkSpeed = GetComponent<s_NpcParams>().etalonWalkSpeed;
                 }
 

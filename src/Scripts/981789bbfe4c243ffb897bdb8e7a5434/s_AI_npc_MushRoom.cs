@@ -864,9 +864,10 @@ public class s_AI_npc_MushRoom : MonoBehaviour
             ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
             yield return new WaitForSeconds(duration);
             someFreezeStack.Pop();
-            if (gameObject != null && someFreezeStack.length <= 0 && !isFreezed)
+            if (gameObject != null && someFreezeStack.length <= 0)
             {
-                ((s_CreatureAnimationController)GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+                if (!isFreezed)
+                    ((s_CreatureAnimationController)GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
                 ((s_NpcParams)GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
             }
             if (someFreezeFX != null)

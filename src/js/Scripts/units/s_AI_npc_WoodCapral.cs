@@ -530,9 +530,10 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
 			yield return new UnityEngine.WaitForSeconds(duration);
 			this.someFreezeStack.Pop();
-			if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && this.someFreezeStack.length <= 0 && !this.isFreezed)
+			if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && this.someFreezeStack.length <= 0)
 			{
-				((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
+				if (!this.isFreezed)
+					((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
 				((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
 			}
 			if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
