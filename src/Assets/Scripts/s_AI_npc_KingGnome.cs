@@ -561,6 +561,8 @@ current_cell >= -1
             yield return new WaitForSeconds(2);
 
             _isMushroomCastingRightNow = false;
+            if (GetComponent<s_NpcParams>().isDead)
+                yield break;
             GetComponent<s_NpcParams>().isMoving = true;
 
             for (int i = 0; i < 5; i++)
