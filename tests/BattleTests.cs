@@ -378,6 +378,7 @@ public class BattleTests
 		// Mission 23 played again (level 24): the jack pumpkinhead of the last wave walks in from the enemies' side,
 		// throws its pumpkins and goes back out to take a new row. A lodge aims at the enemies filed under its own
 		// row in Global._mobs: those of the new row kill the jack, those of the first one read that row to the end.
+		// A pumpkin that a lodge kills explodes once, on its tile.
 		using Game g = new Game(Save(24, "1|1|1|1|1|1|1"));
 		g.Do("wait 10\n");
 		g.ToDeck(23);
@@ -388,9 +389,14 @@ public class BattleTests
 		string first = null, battle = g.CollectMana(1);
 		int firstRow = -1;
 		bool moved = false, gone = false;
+		var explosions = new Dictionary<string, int>();
 		for (int i = 0; i < 600 && !gone; i++)
 		{
-			Match jack = Regex.Match(g.Do("objects tikva\n"), "^tikva \\([\\d.]+, [\\d.]+, (\\d+)\\)", RegexOptions.Multiline);
+			string field = g.Do("objects tikva\nobjects spells_spellfireball_exp\n");
+			Match jack = Regex.Match(field, "^tikva \\([\\d.]+, [\\d.]+, (\\d+)\\)", RegexOptions.Multiline);
+			var now = Regex.Matches(field, "^spells_spellfireball_exp\\(Clone\\) (.*)$", RegexOptions.Multiline).GroupBy(m => m.Groups[1].Value).ToDictionary(e => e.Key, e => e.Count());
+			Assert.All(now, e => Assert.True(e.Value <= explosions.GetValueOrDefault(e.Key) + 1, "explosions at " + e.Key));
+			explosions = now;
 			if (jack.Success && first == null)
 			{
 				first = jack.Groups[1].Value;
