@@ -373,6 +373,24 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AMaddenedFrogGnomeThatTookAnEmeraldFightsTheEnemiesItMeets()
+	{
+		// Mission 16 played again (level 17): the frog gnomes of the first wave take emeralds. The madness cast on
+		// the first of them, which has jumped no tower, turns it on the enemies it meets on its way back.
+		using Game g = new Game(Save(17, "1|1|1|1|1|1|1"));
+		g.Do("wait 10\n");
+		g.ToDeck(16);
+		g.Do(DeckCard(Managenerator) + DeckCard(Lodge) + DeckCard(Madness) + ToBattle + "wait 8\n" + HudCard(0) + "wait 1\n" + Tile(2, 8) + "wait 1\n");
+		string tile = null;
+		for (int i = 0; i < 150 && tile == null; i++) tile = ThiefTile(g.Do("wait 1\nobjects common_emerald(\n"), -1);
+		string battle = g.Do(HudCard(2) + "wait 1\n" + tile + "wait 1\n");
+		Assert.Equal("998", Count(g.Save, "spellmadness"));
+		for (int i = 0; i < 300 && !battle.Contains("ПОБЕДА!") && !battle.Contains("ПОРАЖЕНИЕ!"); i++) battle = g.Do("wait 1\n");
+		Assert.Matches("\"(ПОБЕДА|ПОРАЖЕНИЕ)!\"", battle);
+		Assert.DoesNotContain("Exception", g.Errors());
+	}
+
+	[Fact]
 	public void AJackPumpkinheadThatChangedRowDiesThereAndLeavesNoEntryBehind()
 	{
 		// Mission 23 played again (level 24): the jack pumpkinhead of the last wave walks in from the enemies' side,
