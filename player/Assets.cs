@@ -112,8 +112,8 @@ public static class Assets
 		go.AddComponent<s_NpcParams>().label = type;
 		AddByName(go, "s_AI_npc_" + spec[1]);
 		AddByName(go, "s_Creature" + spec[2] + "AnimationController");
-		// The AIs' tutorial branch asks every enemy for the plain controller (notes E2 §0), and a pumpkin
-		// in a wave is started through it (notes B §6).
+		// The AIs' tutorial branch asks every enemy for the plain controller, and a pumpkin in a wave is
+		// started through it.
 		if (go.GetComponent<s_CreatureAnimationController>() == null) go.AddComponent<s_CreatureAnimationController>();
 		GameObject mesh = Mesh(go, (NpcClips + " " + spec[3]).Trim().Split(' '));
 		Child(go, "HITPOINT", 2f);

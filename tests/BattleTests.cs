@@ -9,9 +9,10 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
 
-// Jobs 7-13 and 15-17: battles started from the global map and played with typed commands on the default
-// 1280x800 screen. The player runs as one process per test; the test reads each screen before its next
-// command (mana drops and enemies are where the game puts them). A fixed seed makes each run the same.
+// Battles started from the global map and played with typed commands on the default 1280x800 screen.
+// The player runs as one process per test; the test reads each screen before its next command (mana
+// drops and enemies are where the game puts them). The seed is fixed, but the game walks Hashtables,
+// whose order changes from process to process, so runs differ in their details.
 public class BattleTests
 {
 	// Main menu "Играть"; a briefing's "Далее"; the new card/enemy notice's "Далее".

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// Job 1, the launch: loader, splash, bundles and loading screens into the game scene.
+// The launch: loader, splash, bundles and loading screens into the game scene.
 public class LaunchTests
 {
 	[Fact]

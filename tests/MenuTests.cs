@@ -3,7 +3,8 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-// Jobs 2-6, 12 and 14, started from the main menu (c_GuiCommonController Base) on the default 1280x800 screen.
+// Options, profiles, the comics, the library, the global map, the credits and leaving, started from the
+// main menu (c_GuiCommonController Base) on the default 1280x800 screen.
 // Click points are the centres of the code's rects: a 146x73 button at (x, y) is clicked at (x+73, y+36).
 public class MenuTests
 {

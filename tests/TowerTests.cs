@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static BattleTests;
 
-// Issue 6: the ice tower, the flamethrower, the forpost and the catapult at work in battles of mission 23
+// The ice tower, the flamethrower, the forpost and the catapult at work in battles of mission 23
 // played again (level 24: all four cards allowed, 8 slots, no hints), with BattleTests' player commands.
 // Enemies go down random rows, so each step picks its enemies from `objects npc_`, where a dead enemy sinks
 // into the ground. Sounds play from objects on what made or took them (`objects sound_2d`: position, clip).
