@@ -41,12 +41,12 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 	{
 		s_AI_npc_WoodCapral self_ = this;
 		self_.calculateCurrentCells();
-		if ((UnityEngine.Object)this.test_tile1 != (UnityEngine.Object)null) UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.test_tile1);
-		if ((UnityEngine.Object)this.test_tile2 != (UnityEngine.Object)null) UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.test_tile2);
+		if (this.test_tile1 != null) UnityEngine.Object.DestroyImmediate(this.test_tile1);
+		if (this.test_tile2 != null) UnityEngine.Object.DestroyImmediate(this.test_tile2);
 		this.test_tile1 = (UnityEngine.GameObject)Global.testDrawTileUnderNpc(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward);
 		this.test_tile2 = (UnityEngine.GameObject)Global.testDrawTileUnderNpc(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row, ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellBackward);
 		this._aiCurrentTarget = (UnityEngine.GameObject)this.getOnDistanceEnemyForDamaging();
-		if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null)
+		if (this._aiCurrentTarget != null)
 		{
 			if (!(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new UnityEngine.Vector3(this.gameObject.transform.position.x - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing || !(UnityEngine.Vector3.Distance(this._aiCurrentTarget.transform.position, new UnityEngine.Vector3(this.gameObject.transform.position.x + ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).xcenteroffset, this.gameObject.transform.position.y, this.gameObject.transform.position.z)) <= ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).distanceAttack) && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
 			{
@@ -90,8 +90,8 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
 			iTween.Stop(this.gameObject);
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
-			UnityEngine.Object.Destroy((UnityEngine.Object)this.gameObject);
-			((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(((UnityEngine.Object)this.gameObject).name);
+			UnityEngine.Object.Destroy(this.gameObject);
+			((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(this.gameObject.name);
 		}
 		if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward <= -1 && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing && ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald) ((Hashtable)Global._battleEmeralds[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()])["onthefield"] = (bool)false;
 		this.automaticMashineIntervalReal = UnityEngine.Random.Range(this.automaticMashineIntervalMin, this.automaticMashineIntervalMax);
@@ -291,19 +291,19 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 	{
 		((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
 		((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
-		if ((UnityEngine.Object)this._someEmerald != (UnityEngine.Object)null) UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this._someEmerald);
+		if (this._someEmerald != null) UnityEngine.Object.DestroyImmediate(this._someEmerald);
 		if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isEmerald && !RuntimeServices.ToBool(Global._emeraldsSteps[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]))
 		{
 			UnityEngine.GameObject someEmerald = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("common_emeraldback"), new UnityEngine.Vector3((float)(41 - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward * 4), (float)0.4, (float)(23 - ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row * 4)), UnityEngine.Quaternion.identity);
 			((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row;
 			((s_EmeraldParams)someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward;
-			((UnityEngine.Object)someEmerald).name = "emerald_" + UnityEngine.Random.Range(1111, 9999).ToString() + "_" + UnityEngine.Random.Range(1111, 9999).ToString();
-			Global._battleEmeraldBotleHoverToons.Add(((UnityEngine.Object)someEmerald).name, (s_EmeraldHoverToon)((UnityEngine.Component)someEmerald.transform.Find("mesh")).gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
+			someEmerald.name = "emerald_" + UnityEngine.Random.Range(1111, 9999).ToString() + "_" + UnityEngine.Random.Range(1111, 9999).ToString();
+			Global._battleEmeraldBotleHoverToons.Add(someEmerald.name, (s_EmeraldHoverToon)((UnityEngine.Component)someEmerald.transform.Find("mesh")).gameObject.GetComponent(typeof(s_EmeraldHoverToon)));
 			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[] {"newbattleemerald", someEmerald}));
-			Global._battleEmeraldBotles.Add(((UnityEngine.Object)someEmerald).name, someEmerald);
+			Global._battleEmeraldBotles.Add(someEmerald.name, someEmerald);
 			Global.globalBus.SendMessage("c_GameController_Battle_dropEmeraldTutorial", someEmerald);
 		}
-		if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null)
+		if (this.gameObject != null)
 		{
 			this.isFreezed = false;
 			((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations((float)1);
@@ -312,17 +312,17 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 		((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setDeathAnimation();
 		yield return (UnityEngine.WaitForSeconds)new UnityEngine.WaitForSeconds(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["death"].length + 1);
 		UnityEngine.GameObject somebspGO = (UnityEngine.GameObject)Global.TraverseHierarchy(this.transform, "bspdummy");
-		if ((UnityEngine.Object)somebspGO != (UnityEngine.Object)null) UnityEngine.Object.DestroyImmediate((UnityEngine.Object)somebspGO);
-		((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(((UnityEngine.Object)this.gameObject).name);
+		if (somebspGO != null) UnityEngine.Object.DestroyImmediate(somebspGO);
+		((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(this.gameObject.name);
 		yield return (UnityEngine.WaitForSeconds)new UnityEngine.WaitForSeconds(3);
 		Global.AnimationDeathWaiterDestroyer(this.gameObject, 5);
-		if ((UnityEngine.Object)this.test_tile1 != (UnityEngine.Object)null) UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.test_tile1);
-		if ((UnityEngine.Object)this.test_tile2 != (UnityEngine.Object)null) UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.test_tile2);
+		if (this.test_tile1 != null) UnityEngine.Object.DestroyImmediate(this.test_tile1);
+		if (this.test_tile2 != null) UnityEngine.Object.DestroyImmediate(this.test_tile2);
 	}
 
 	public virtual UnityEngine.GameObject getOnDistanceMadnessEnemyForDamaging()
 	{
-		UnityEngine.GameObject tileHero = (UnityEngine.GameObject)null;
+		UnityEngine.GameObject tileHero = null;
 		object mobsOfRow = Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()];
 		if (!(mobsOfRow is Hashtable)) mobsOfRow = RuntimeServices.Coerce(mobsOfRow, typeof(Hashtable));
 		Hashtable tmO = (Hashtable)mobsOfRow;
@@ -338,9 +338,9 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 				UnityRuntimeServices.Update(mobIterator, mobKeyValuePair);
 				bool curISmadness = ((s_NpcParams)(((Hashtable)mobKeyValuePair.Value)["go"] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
 				UnityRuntimeServices.Update(mobIterator, mobKeyValuePair);
-				string curNAME = ((UnityEngine.Object)(((Hashtable)mobKeyValuePair.Value)["go"] as UnityEngine.GameObject)).name;
+				string curNAME = (((Hashtable)mobKeyValuePair.Value)["go"] as UnityEngine.GameObject).name;
 				UnityRuntimeServices.Update(mobIterator, mobKeyValuePair);
-				if (curNAME != ((UnityEngine.Object)this.gameObject).name)
+				if (curNAME != this.gameObject.name)
 				{
 					if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing)
 					{
@@ -371,7 +371,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
 	public virtual UnityEngine.GameObject getOnDistanceNotMadnessEnemyForDamaging()
 	{
-		UnityEngine.GameObject tileHero = (UnityEngine.GameObject)null;
+		UnityEngine.GameObject tileHero = null;
 		object mobsOfRow = Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()];
 		if (!(mobsOfRow is Hashtable)) mobsOfRow = RuntimeServices.Coerce(mobsOfRow, typeof(Hashtable));
 		Hashtable tmO = (Hashtable)mobsOfRow;
@@ -387,9 +387,9 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 				UnityRuntimeServices.Update(mobIterator, mobKeyValuePair);
 				bool curISmadness = ((s_NpcParams)(((Hashtable)mobKeyValuePair.Value)["go"] as UnityEngine.GameObject).GetComponent(typeof(s_NpcParams))).isMadness;
 				UnityRuntimeServices.Update(mobIterator, mobKeyValuePair);
-				string curNAME = ((UnityEngine.Object)(((Hashtable)mobKeyValuePair.Value)["go"] as UnityEngine.GameObject)).name;
+				string curNAME = (((Hashtable)mobKeyValuePair.Value)["go"] as UnityEngine.GameObject).name;
 				UnityRuntimeServices.Update(mobIterator, mobKeyValuePair);
-				if (curNAME != ((UnityEngine.Object)this.gameObject).name && !curISdead && !curISmadness) if (curCELLforward == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || curCELLforward == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) if (curCELLforward >= -1)
+				if (curNAME != this.gameObject.name && !curISdead && !curISmadness) if (curCELLforward == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward || curCELLforward == ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).cellForward - 1) if (curCELLforward >= -1)
 				{
 					object foundMob = ((Hashtable)mobKeyValuePair.Value)["go"];
 					if (!(foundMob is UnityEngine.GameObject)) foundMob = RuntimeServices.Coerce(foundMob, typeof(UnityEngine.GameObject));
@@ -406,12 +406,12 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 		if (((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
 		{
 			UnityEngine.GameObject tileHeroMN = this.getOnDistanceNotMadnessEnemyForDamaging();
-			return (UnityEngine.Object)tileHeroMN != (UnityEngine.Object)null ? tileHeroMN : (UnityEngine.GameObject)null;
+			return tileHeroMN != null ? tileHeroMN : null;
 		}
 		else
 		{
 			UnityEngine.GameObject tileHero = (UnityEngine.GameObject)this.getOnDistanceMadnessEnemyForDamaging();
-			if ((UnityEngine.Object)tileHero != (UnityEngine.Object)null) return tileHero;
+			if (tileHero != null) return tileHero;
 			for (int checkStep = 0; checkStep <= 1; checkStep++)
 			{
 				string checkTowerNAME = self_.getOnDistanceEnemyForDamagingSubSome(checkStep);
@@ -420,10 +420,10 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 					object towerObject = ((Hashtable)Global._towers[checkTowerNAME])["go"];
 					if (!(towerObject is UnityEngine.GameObject)) towerObject = RuntimeServices.Coerce(towerObject, typeof(UnityEngine.GameObject));
 					UnityEngine.GameObject curT = (UnityEngine.GameObject)towerObject;
-					if ((UnityEngine.Object)curT != (UnityEngine.Object)null && !((s_CardParams)curT.GetComponent(typeof(s_CardParams))).isDead) return curT;
+					if (curT != null && !((s_CardParams)curT.GetComponent(typeof(s_CardParams))).isDead) return curT;
 				}
 			}
-			return (UnityEngine.GameObject)null;
+			return null;
 		}
 	}
 
@@ -434,14 +434,14 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
 	public virtual System.Collections.IEnumerator s_AI_npc_WoodCapral_command_makeDamageForCurrentTarget()
 	{
-		if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null && !this.isFreezed)
+		if (this._aiCurrentTarget != null && !this.isFreezed)
 		{
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = false;
 			if (!this.isDroppingHand) ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setIdleAttackAnimation();
 			if (!this.isDroppingHand) ((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).StartCoroutine_Auto(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setAttackAnimation());
 			yield return (UnityEngine.WaitForSeconds)new UnityEngine.WaitForSeconds(((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).animationt["attack"].length - (float)0.2);
 			if (!this.isFreezed) ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
-			if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null && !this.isFreezed)
+			if (this._aiCurrentTarget != null && !this.isFreezed)
 			{
 				int damage = UnityEngine.Mathf.FloorToInt((float)UnityEngine.Random.Range(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).damage_MIN, ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).damage_MAX));
 				damage = Global.addDamageBonusFromDrummer(damage);
@@ -453,12 +453,12 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 
 	private void attackRealTarget(int damage)
 	{
-		if ((UnityEngine.Object)this._aiCurrentTarget != (UnityEngine.Object)null) if ((UnityEngine.Object)(s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams)) == (UnityEngine.Object)null) ((s_NpcParams)this._aiCurrentTarget.GetComponent(typeof(s_NpcParams))).life_CUR = ((s_NpcParams)this._aiCurrentTarget.GetComponent(typeof(s_NpcParams))).life_CUR - damage; else if (((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).isPaling) ((s_CardParams)((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).palingGO.GetComponent(typeof(s_CardParams))).life_CUR = ((s_CardParams)((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).palingGO.GetComponent(typeof(s_CardParams))).life_CUR - damage; else ((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).life_CUR = ((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).life_CUR - damage;
+		if (this._aiCurrentTarget != null) if ((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams)) == null) ((s_NpcParams)this._aiCurrentTarget.GetComponent(typeof(s_NpcParams))).life_CUR = ((s_NpcParams)this._aiCurrentTarget.GetComponent(typeof(s_NpcParams))).life_CUR - damage; else if (((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).isPaling) ((s_CardParams)((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).palingGO.GetComponent(typeof(s_CardParams))).life_CUR = ((s_CardParams)((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).palingGO.GetComponent(typeof(s_CardParams))).life_CUR - damage; else ((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).life_CUR = ((s_CardParams)this._aiCurrentTarget.GetComponent(typeof(s_CardParams))).life_CUR - damage;
 	}
 
 	public virtual System.Collections.IEnumerator s_AI_npc_WoodCapral_SPELL_spellfreezing(System.Collections.Hashtable spellhash)
 	{
-		if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+		if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
 		{
 			this.isFreezed = true;
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen = true;
@@ -476,21 +476,21 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 			if (!(freezeDuration is string)) freezeDuration = RuntimeServices.Coerce(freezeDuration, typeof(string));
 			yield return new UnityEngine.WaitForSeconds(float.Parse((string)freezeDuration, CultureInfo.InvariantCulture));
 			if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept) ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
-			if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null)
+			if (this.gameObject != null)
 			{
 				if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept) this.isFreezed = false;
 				((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen = false;
 				((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(walkAnimSpeedBACKUP);
 				if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept) this.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
 			}
-			if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
-			if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null) Global.WaiterDestroyer(someFreezeFX, 10);
+			if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+			if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
 		}
 	}
 
 	public virtual System.Collections.IEnumerator s_AI_npc_WoodCapral_POPPY_sleep(float duration)
 	{
-		if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
+		if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead)
 		{
 			this.isFreezed = true;
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept = true;
@@ -505,20 +505,20 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 			iTween.Stop(this.gameObject);
 			yield return new UnityEngine.WaitForSeconds(duration);
 			if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen) ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMoving = true;
-			if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null)
+			if (this.gameObject != null)
 			{
 				if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen) this.isFreezed = false;
 				((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isSlept = false;
 				if (!((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isFrozen) this.s_AI_npc_WoodCapral_command_BeginBeAutomaticBoy();
 			}
-			if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
-			if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null) Global.WaiterDestroyer(someFreezeFX, 10);
+			if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+			if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
 		}
 	}
 
 	public virtual System.Collections.IEnumerator s_AI_npc_WoodCapral_TOWER_somefreeze(float duration)
 	{
-		if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !this.isFreezed)
+		if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !this.isFreezed)
 		{
 			this.someFreezeStack.Push(true);
 			UnityEngine.GameObject someFreezeFX = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellfreezing"), this.transform.position, UnityEngine.Quaternion.identity);
@@ -530,20 +530,20 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).someFreezeWalkSpeed;
 			yield return new UnityEngine.WaitForSeconds(duration);
 			this.someFreezeStack.Pop();
-			if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && this.someFreezeStack.length <= 0)
+			if (this.gameObject != null && this.someFreezeStack.length <= 0)
 			{
 				if (!this.isFreezed)
 					((s_CreatureAnimationController)this.GetComponent(typeof(s_CreatureAnimationController))).setSpeedForAnimations(((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkAnimationSpeed);
 				((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).walkSpeed = ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).etalonWalkSpeed;
 			}
-			if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
-			if ((UnityEngine.Object)someFreezeFX != (UnityEngine.Object)null) Global.WaiterDestroyer(someFreezeFX, 10);
+			if (someFreezeFX != null) Global.TurnOffEmittersHierarchy(someFreezeFX.transform);
+			if (someFreezeFX != null) Global.WaiterDestroyer(someFreezeFX, 10);
 		}
 	}
 
 	public virtual void s_AI_npc_WoodCapral_SPELL_spellmadness(System.Collections.Hashtable spellhash)
 	{
-		if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
+		if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness)
 		{
 			UnityEngine.GameObject someMadnessFX = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(Global.gass.Load("spells_spellmadness"), this.transform.position, UnityEngine.Quaternion.identity);
 			someMadnessFX.transform.parent = ((UnityEngine.GameObject)Global.TraverseHierarchy(this.transform, "HITPOINT")).transform;
@@ -552,7 +552,7 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 			someMadnessFX.transform.localScale = new UnityEngine.Vector3(1, 1, 1);
 			((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isForwardGoing = false;
 			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array(new object[] {"newbattleeffects", someMadnessFX}));
-			if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead) ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness = true;
+			if (this.gameObject != null && !((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead) ((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isMadness = true;
 		}
 	}
 
@@ -560,8 +560,8 @@ public class s_AI_npc_WoodCapral : MonoBehaviour
 	{
 		this.s_AI_npc_WoodCapral_command_StopBeAutomaticBoy();
 		((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).isDead = true;
-		((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(((UnityEngine.Object)this.gameObject).name);
-		if ((UnityEngine.Object)this.gameObject != (UnityEngine.Object)null) UnityEngine.Object.DestroyImmediate((UnityEngine.Object)this.gameObject);
+		((Hashtable)Global._mobs[((s_NpcParams)this.GetComponent(typeof(s_NpcParams))).row.ToString()]).Remove(this.gameObject.name);
+		if (this.gameObject != null) UnityEngine.Object.DestroyImmediate(this.gameObject);
 	}
 
 	public bool creatureCanAttack;
