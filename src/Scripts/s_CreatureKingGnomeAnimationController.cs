@@ -83,7 +83,7 @@ public class s_CreatureKingGnomeAnimationController : UnityEngine.MonoBehaviour
 			if (isSomeFrezzy > 0)
 			realanimlength = Global.addPercentOfNumber(realanimlength, Global._icetower_percentslowage);
 			yield return new UnityEngine.WaitForSeconds(realanimlength - (((int)isSomeFrezzy <= 0) ? (float)0.3 : Global.addPercentOfNumber(0.3f, Global._icetower_percentslowage)));
-			if ((UnityEngine.Object)gameObject.transform.Find("mesh/tank") != (UnityEngine.Object)null)
+			if (gameObject.transform.Find("mesh/tank") != null)
 			UnityEngine.Object.Destroy(gameObject.transform.Find("mesh/tank").gameObject);
 			isTank = false;
 			if (isSomeFrezzy > 0)

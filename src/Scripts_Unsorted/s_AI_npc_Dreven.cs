@@ -381,7 +381,7 @@ public class s_AI_npc_Dreven : MonoBehaviour
                                     UnityEngine.Object.Destroy(((Component)this).gameObject);
                                     ((Hashtable)Global._mobs[
                                         (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row).ToString()]).Remove(
-                                        ((UnityEngine.Object)((Component)this).gameObject).name);
+                                        gameObject.name);
                                 }
                             }
                         }
@@ -751,10 +751,10 @@ public class s_AI_npc_Dreven : MonoBehaviour
                 ((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).cellForward;
 
             someEmerald.name = "emerald_" + UnityEngine.Random.Range(1111, 9999) + "_" + UnityEngine.Random.Range(1111, 9999);
-            Global._battleEmeraldBotleHoverToons.Add(((UnityEngine.Object)someEmerald).name, ((s_EmeraldHoverToon)(object)((GameObject)someEmerald.transform.Find("mesh").gameObject).GetComponent(typeof(s_EmeraldHoverToon))));
+            Global._battleEmeraldBotleHoverToons.Add(someEmerald.name, ((s_EmeraldHoverToon)(object)((GameObject)someEmerald.transform.Find("mesh").gameObject).GetComponent(typeof(s_EmeraldHoverToon))));
             Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP",
                 new Array("newbattleemerald", someEmerald));
-            Global._battleEmeraldBotles.Add(((UnityEngine.Object)someEmerald).name, someEmerald);
+            Global._battleEmeraldBotles.Add(someEmerald.name, someEmerald);
             Global.globalBus.SendMessage("c_GameController_Battle_dropEmeraldTutorial", someEmerald);
         }
 
@@ -776,7 +776,7 @@ public class s_AI_npc_Dreven : MonoBehaviour
         }
 
         ((Hashtable)Global._mobs[
-            (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row).ToString()]).Remove(((UnityEngine.Object)((Component)this).gameObject).name);
+            (((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).row).ToString()]).Remove(gameObject.name);
         yield return new WaitForSeconds(3f);
         Global.AnimationDeathWaiterDestroyer(((Component)this).gameObject, 5);
         if (test_tile1 != null)
@@ -806,8 +806,8 @@ public class s_AI_npc_Dreven : MonoBehaviour
                     ((s_NpcParams)(object)((GameObject)((System.Collections.Hashtable)somehashe.Value)["go"]).GetComponent(typeof(s_NpcParams))).isDead;
                 bool someMadness =
                     ((s_NpcParams)(object)((GameObject)((System.Collections.Hashtable)somehashe.Value)["go"]).GetComponent(typeof(s_NpcParams))).isMadness;
-                string someName = ((UnityEngine.Object)((GameObject)((System.Collections.Hashtable)somehashe.Value)["go"])).name;
-                if (someName != ((UnityEngine.Object)((Component)this).gameObject).name)
+                string someName = ((GameObject)((System.Collections.Hashtable)somehashe.Value)["go"]).name;
+                if (someName != gameObject.name)
                 {
                     if (!((s_NpcParams)(object)GetComponent(typeof(s_NpcParams))).isForwardGoing)
                     {
@@ -866,8 +866,8 @@ public class s_AI_npc_Dreven : MonoBehaviour
                     ((s_NpcParams)(object)((GameObject)((System.Collections.Hashtable)somehashe.Value)["go"]).GetComponent(typeof(s_NpcParams))).isDead;
                 bool someMadness =
                     ((s_NpcParams)(object)((GameObject)((System.Collections.Hashtable)somehashe.Value)["go"]).GetComponent(typeof(s_NpcParams))).isMadness;
-                string someName = ((UnityEngine.Object)((GameObject)((System.Collections.Hashtable)somehashe.Value)["go"])).name;
-                if (someName != ((UnityEngine.Object)((Component)this).gameObject).name)
+                string someName = ((GameObject)((System.Collections.Hashtable)somehashe.Value)["go"]).name;
+                if (someName != gameObject.name)
                 {
                     if (!someDead)
                     {

@@ -346,10 +346,10 @@ public class s_AI_npc_WoodSoldier : MonoBehaviour
             GameObject someEmerald = ((GameObject) UnityEngine.Object.Instantiate(Global.gass.Load("common_emeraldback"), new Vector3((float) (41 - ((s_NpcParams) GetComponent(typeof(s_NpcParams))).cellForward * 4), 0.4f, (float) (23 - ((s_NpcParams) GetComponent(typeof(s_NpcParams))).row * 4)), Quaternion.identity));
             ((s_EmeraldParams) someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).row = ((s_NpcParams) GetComponent(typeof(s_NpcParams))).row;
             ((s_EmeraldParams) someEmerald.transform.Find("mesh").GetComponent(typeof(s_EmeraldParams))).cell = ((s_NpcParams) GetComponent(typeof(s_NpcParams))).cellForward;
-            ((UnityEngine.Object) someEmerald).name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("emerald_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1111, 9999).ToString());
-            Global._battleEmeraldBotleHoverToons.Add(((UnityEngine.Object) someEmerald).name, ((s_EmeraldHoverToon) someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)))); 
+            someEmerald.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("emerald_", UnityEngine.Random.Range(1111, 9999).ToString()), "_"), UnityEngine.Random.Range(1111, 9999).ToString());
+            Global._battleEmeraldBotleHoverToons.Add(someEmerald.name, ((s_EmeraldHoverToon) someEmerald.transform.Find("mesh").gameObject.GetComponent(typeof(s_EmeraldHoverToon)))); 
             Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new UnityScript.Lang.Array() { "newbattleemerald", someEmerald });
-            Global._battleEmeraldBotles.Add(((UnityEngine.Object) someEmerald).name, someEmerald);
+            Global._battleEmeraldBotles.Add(someEmerald.name, someEmerald);
             Global.globalBus.SendMessage("c_GameController_Battle_dropEmeraldTutorial", someEmerald);
         }
         if (gameObject != null)

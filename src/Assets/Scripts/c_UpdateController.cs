@@ -83,7 +83,7 @@ public class c_UpdateController : MonoBehaviour
 			Global.gmPos = new Vector2 (mousePos.x, Screen.height - mousePos.y);
 			Global.realmPos = new Vector2 (mousePos.x, mousePos.y);
 			if (!(mousePos.x < 0) && !(mousePos.x > Screen.width) && !(mousePos.y < 0) && !(mousePos.y > Screen.height)) {
-				if ((UnityEngine.Object)Camera.main == (UnityEngine.Object)null) {
+				if (Camera.main == null) {
 					return;
 				}
 				Ray ray = Camera.main.ScreenPointToRay (mousePos);
@@ -451,11 +451,11 @@ public class c_UpdateController : MonoBehaviour
 
 	private void _activateAllTilesOnCatapultCursor ()
 	{
-		if ((UnityEngine.Object)Global._currentSelectedCardCatapultCursorGO != (UnityEngine.Object)null) {
+		if (Global._currentSelectedCardCatapultCursorGO != null) {
 			for (int r = 0; r < 3; r++) {
 				for (int c = 0; c < 3; c++) {
 					GameObject tg = GameObject.Find ("tilespell_" + r + c);
-					if ((UnityEngine.Object)tg != (UnityEngine.Object)null) {
+					if (tg != null) {
 						tg.renderer.enabled = true;
 					}
 				}
@@ -465,9 +465,9 @@ public class c_UpdateController : MonoBehaviour
 
 	private void _deactivateTileOnCatapultCursor (int r, int c)
 	{
-		if ((UnityEngine.Object)Global._currentSelectedCardCatapultCursorGO != (UnityEngine.Object)null) {
+		if (Global._currentSelectedCardCatapultCursorGO != null) {
 			GameObject tg = GameObject.Find ("tilespell_" + r + c);
-			if ((UnityEngine.Object)tg != (UnityEngine.Object)null) {
+			if (tg != null) {
 				tg.renderer.enabled = false;
 			}
 		}
@@ -536,7 +536,7 @@ public class c_UpdateController : MonoBehaviour
 			Hashtable wave = (Hashtable)Global._mobs [w + ""];
 			foreach (DictionaryEntry mob in wave) {
 				GameObject go = ((Hashtable)mob.Value) ["go"] as GameObject;
-				if ((UnityEngine.Object)go != (UnityEngine.Object)null) {
+				if (go != null) {
 					if (((s_NpcParams)go.GetComponent (typeof(s_NpcParams))).isDead == false) {
 						if (((s_NpcParams)go.GetComponent (typeof(s_NpcParams))).isMadness == false) {
 							return false;
@@ -559,12 +559,12 @@ public class c_UpdateController : MonoBehaviour
 		if (Global._towers.ContainsKey (r + "_" + c)) {
 			go = (GameObject)((Hashtable)Global._towers [r + "_" + c]) ["go"];
 		}
-		if ((UnityEngine.Object)go == (UnityEngine.Object)null) {
+		if (go == null) {
 			if (Global._traps.ContainsKey (r + "_" + c)) {
 				go = (GameObject)((Hashtable)Global._traps [r + "_" + c]) ["go"];
 			}
 		}
-		if ((UnityEngine.Object)go != (UnityEngine.Object)null) {
+		if (go != null) {
 			if (((s_CardParams)go.GetComponent (typeof(s_CardParams))).isDead == false) {
 				Global.globalBus.SendMessage ("c_GameController_CardClassDistribution_command_BrakeBuilding", go);
 			}

@@ -58,7 +58,7 @@ public class s_AI_tower_PoppyLawn : UnityEngine.MonoBehaviour
 	private void aiStateMashine()
 	{
 		_aiCurrentTarget = getOnDistanceEnemyForDamaging();
-		if (_aiCurrentTarget != (UnityEngine.Object)null && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isMadness && creatureCanAttack && chargesFear > 0)
+		if (_aiCurrentTarget != null && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isDead && !((s_NpcParams)_aiCurrentTarget.GetComponent(typeof(s_NpcParams))).isMadness && creatureCanAttack && chargesFear > 0)
 		{
 			creatureCanAttack = false;
 			_isCurrentAttackForTargetFinal = false;
@@ -145,12 +145,12 @@ public class s_AI_tower_PoppyLawn : UnityEngine.MonoBehaviour
 
 	public virtual System.Collections.IEnumerator s_AI_tower_PoppyLawn_command_makeDamageForCurrentTarget()
 	{
-		if (_aiCurrentTarget != (UnityEngine.Object)null)
+		if (_aiCurrentTarget != null)
 		{
 			Global._playSound(gameObject, "sound_obj_traps_poppylawn_hit");
 			float attackTime = ((s_CardAnimationDistribution)GetComponent(typeof(s_CardAnimationDistribution))).setAnimation("attack");
 			yield return new UnityEngine.WaitForSeconds(0.3f);
-			if (_aiCurrentTarget != (UnityEngine.Object)null)
+			if (_aiCurrentTarget != null)
 			{
 				Global._playSound(_aiCurrentTarget, "sound_obj_traps_poppylawn_hrap");
 				Global.globalBus.SendMessage("c_GameController_NpcClassDistribution_command_POPPY_sleeping", new UnityScript.Lang.Array(new object[2]
