@@ -692,15 +692,15 @@ yield return new WaitForSeconds(duration);
 
 		if(gameObject != null && !transform.GetComponent<s_NpcParams>().isDead && !transform.GetComponent<s_NpcParams>().isMadness){
 
-			GameObject someFreezeFX = (GameObject)Instantiate(Global.gass.Load("spells_spellmadness"), gameObject.transform.position, Quaternion.identity);
-			someFreezeFX.transform.parent = Global.TraverseHierarchy(transform,"HITPOINT").transform;
-			someFreezeFX.transform.localPosition = new Vector3(0, 0, 0);
-			someFreezeFX.transform.localEulerAngles = Vector3.zero;
-			someFreezeFX.transform.localScale = new Vector3(1,1,1);
+			GameObject someMadnessFX = (GameObject)Instantiate(Global.gass.Load("spells_spellmadness"), gameObject.transform.position, Quaternion.identity);
+			someMadnessFX.transform.parent = Global.TraverseHierarchy(transform,"HITPOINT").transform;
+			someMadnessFX.transform.localPosition = new Vector3(0, 0, 0);
+			someMadnessFX.transform.localEulerAngles = Vector3.zero;
+			someMadnessFX.transform.localScale = new Vector3(1,1,1);
 
 			transform.GetComponent<s_NpcParams>().isForwardGoing = false;
 
-			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP",new Array("newbattleeffects",someFreezeFX));
+			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP",new Array("newbattleeffects",someMadnessFX));
 
 			if(gameObject != null && !transform.GetComponent<s_NpcParams>().isDead){
 				transform.GetComponent<s_NpcParams>().isMadness = true;

@@ -608,14 +608,14 @@ public class s_AI_npc_WoodDrummer : MonoBehaviour
 	{
         	if (this.gameObject != null && !this.GetComponent< s_NpcParams >().isDead && !this.GetComponent< s_NpcParams >().isMadness)
         	{
-        		GameObject __someFreezeFX = (GameObject)Object.Instantiate(Global.gass.Load("spells_spellmadness"), this.transform.position, Quaternion.identity);
-			__someFreezeFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
-                        __someFreezeFX.transform.localPosition = new Vector3(0,0,0);
-			__someFreezeFX.transform.localEulerAngles = Vector3.zero;
-			__someFreezeFX.transform.localScale = new Vector3(1,1,1);
+        		GameObject __someMadnessFX = (GameObject)Object.Instantiate(Global.gass.Load("spells_spellmadness"), this.transform.position, Quaternion.identity);
+			__someMadnessFX.transform.parent = Global.TraverseHierarchy(this.transform, "HITPOINT").transform;
+                        __someMadnessFX.transform.localPosition = new Vector3(0,0,0);
+			__someMadnessFX.transform.localEulerAngles = Vector3.zero;
+			__someMadnessFX.transform.localScale = new Vector3(1,1,1);
 			//go backward speed;
 			this.GetComponent< s_NpcParams >().isForwardGoing = false;
-			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new Array { "newbattleeffects", __someFreezeFX });
+			Global.globalBus.SendMessage("c_DestroyController_command_ADD_to_GROUP", new Array { "newbattleeffects", __someMadnessFX });
         	        if (this.gameObject != null && !this.GetComponent< s_NpcParams >().isDead) this.GetComponent< s_NpcParams >().isMadness = true;
 		}
 	}
